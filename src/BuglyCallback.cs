@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Subclasses receive each application log message with its stack trace and type.
+/// </summary>
+public abstract class BuglyCallback
+{
+    public abstract void OnApplicationLogCallbackHandler(string condition, string stackTrace, LogType type);
+}

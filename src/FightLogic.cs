@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class FightLogic
+{
+    public void Start()
+    {
+        
+    }
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ResourcesManager :Singleton<ResourcesManager>
+{
+    public void LoadSprite(string name) {
+        
+    }
+}
