@@ -1,6 +1,5 @@
 using System;
 using FairyGUI;
-using FairyGUI.Dynamic;
 using UnityEngine;
 using ZeroFramework;
 using LitJson;

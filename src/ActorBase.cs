@@ -313,7 +313,7 @@ public class ActorBase : Actor
 	{
 		if (atk != 0)
 		{
-			effectComponent.PlayEffect(GetHitEffect(user), -1f, forEver: false);
+			effectComponent.PlayEffect(GetHitEffect(user), -1f, loop: false);
 			// The attack animation's completion clears atking, so it is not replaced by the hit
 			// animation.
 			if (!atking)

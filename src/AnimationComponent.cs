@@ -3,6 +3,7 @@ using FairyGUI;
 using Spine;
 using Spine.Unity;
 using UnityEngine;
+using ZeroFramework;
 
 /// <summary>
 /// Spine animation names; Idle3 is the hero idle and Idle the monster idle.

@@ -1,5 +1,4 @@
 using FairyGUI;
-using FairyGUI.Dynamic;
 using UnityEngine;
 using ZeroFramework;
 

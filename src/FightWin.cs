@@ -1,7 +1,5 @@
-using ConfigSpace;
 using FairyGUI;
 using UnityEngine;
-using ZeroFramework.CodeComponent;
 using System.Collections.Generic;
 using System;
 using ZeroFramework;

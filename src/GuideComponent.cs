@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using FairyGUI;
 using Spine;
-using spine;
 using System;
-using GDF;
 using Spine.Unity;
 using ZeroFramework;
 

@@ -414,7 +414,7 @@ public class HeroActor : ActorBase
         aniComponent.Stop();
         aniComponent.StopMove();
         effectComponent.OnDie();
-        Singleton<ZeroFramework.PoolManager>.Instance.Clear(GetBowRodName());
+        Singleton<PoolManager>.Instance.Clear(GetBowRodName());
         FairyGUI.Timers.inst.Remove(PlayBowRod);
         FairyGUI.Timers.inst.Remove(PlaySkill);
         base.RecoverModel();

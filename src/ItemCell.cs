@@ -1,6 +1,5 @@
 using UnityEngine;
 using FairyGUI;
-using FairyGUI.Dynamic;
 using ZeroFramework;
 
 /// <summary>

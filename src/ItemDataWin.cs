@@ -1,4 +1,3 @@
-using ConfigSpace;
 using FairyGUI;
 using UnityEngine;
 using ZeroFramework;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Cysharp.Text;
 using FairyGUI;
 using Spine;
 using Spine.Unity;

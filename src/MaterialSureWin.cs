@@ -1,19 +1,8 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
 using FairyGUI;
-using ObviLia.Network.API.ILProtocol;
 using System.Collections.Generic;
 using System;
 using ZeroFramework;
-using FenvoVan.Network;
-using FenvoVan.Config.WeapFac;
-using Hotfire.ClientRuntime.Battle;
-using Hotfire.Core.Common;
-using ObviLia.Network.API.ILProtocol.City;
-using FenvoVan.ConfigHub;
-using ObviLia.Network.API.ILProtocol.LEGION;
-using Hotfire.Core.Utils;
-using FenvoVan.Config.Common;
 
 
 /// <summary>

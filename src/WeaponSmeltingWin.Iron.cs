@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using FairyGUI;
 using LitJson;
 using UnityEngine;
+using ZeroFramework;
 
 public partial class WeaponSmeltingWin
 {

@@ -1,0 +1,9 @@
+public enum ActorType
+{
+    Hero,
+    Monster,
+    Player,
+    Box,
+    MainHero,
+    MainMonster,
+}

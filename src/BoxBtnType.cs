@@ -1,0 +1,6 @@
+public enum BoxBtnType
+{
+    NotReceive,
+    CanReceive,
+    Received,
+}

@@ -1,0 +1,6 @@
+public enum BtnType
+{
+    UnFinished,
+    Award,
+    Done,
+}

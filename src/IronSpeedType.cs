@@ -1,0 +1,6 @@
+public enum IronSpeedType
+{
+    Good,
+    Bad,
+    Worst,
+}

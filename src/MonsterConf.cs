@@ -1,0 +1,22 @@
+using ZeroFramework;
+
+/// <summary>
+/// Row of the monster table: its model, elements (ElementType numbers), attack, hp and drop id.
+/// </summary>
+public class MonsterConf : ITableModel
+{
+    public int id;
+    public int name;
+    public int model;
+    public int[] element;
+    public int atk;
+    public int hp;
+    public int drop;
+    /// <summary>
+    /// 'key'索引值
+    /// </summary>
+    public object Key()
+    {
+        return id;
+    }
+}

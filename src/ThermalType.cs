@@ -1,0 +1,7 @@
+public enum ThermalType
+{
+    Less,
+    Good,
+    Bad,
+    Worst,
+}

@@ -1,0 +1,5 @@
+public enum WeaponMoldType
+{
+    Mold = 1,
+    BluePrint = 2,
+}
