@@ -99,6 +99,10 @@ public class AwardBoxCell : ListCell
         BoxBtnType state = BoxBtnType.NotReceive;
         integral = TaskComponent.Instance.Integral;
         btnFakeBox.visible = true;
+        // Runs on every SetData and score change; the old handlers go first, or one tap would
+        // open the box once per call and grant its rewards as often.
+        btnBox.onClick.Clear();
+        btnFakeBox.onClick.Clear();
         if (integral < boxIntegral)
         {
             state = BoxBtnType.NotReceive;

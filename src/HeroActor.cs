@@ -165,7 +165,7 @@ public class HeroActor : ActorBase
                 atkPos.y = bornPos.y;
                 // Stops playAtkDis short of the target's left edge, e.g. target x=800, width 100,
                 // dis 50 gives 700; never behind the birth point.
-                atkPos.x = curTarget.model.x - curTarget.Width * 0.5f - playAtkDis;
+                atkPos.x = curTarget.Position.x - curTarget.Width * 0.5f - playAtkDis;
                 if (atkPos.x < bornPos.x)
                 {
                     atkPos.x = bornPos.x;

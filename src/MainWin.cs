@@ -114,6 +114,7 @@ public class MainWin : WindowBase
         AddUIListener(EventName.OnGuideStart, OnGuideStart);
         AddUIListener(EventName.UpdateTasks, UpdateTaskRed);
         AddUIListener(EventName.OnTaskWinHide, UpdateTaskRed);
+        AddUIListener(EventName.OnCallHero, data => LoadHeroes(true));
     }
 
     protected override void RemoveAllListener()
@@ -155,6 +156,37 @@ public class MainWin : WindowBase
         //铁匠相关
         LoadTieJiang();
         UpdateTaskRed(null);
+        // Runs after LoadTieJiang, since LoadAllHeroes hides the horn it shows. A changed mission
+        // waits for the horn instead (OnCallHero).
+        if (lastMission == curMission)
+        {
+            LoadHeroes(false);
+        }
+    }
+
+    /// <summary>
+    /// Each lineup hero not shown yet gets its skeleton and walks in (run) or stands in its slot.
+    /// </summary>
+    private void LoadHeroes(bool run)
+    {
+        for (int i = 0; i < length; i++)
+        {
+            if (heroLoaders[i] != null)
+            {
+                continue;
+            }
+            HeroConf heroConf = HeroConfMgr.Instance.GetModel(heroes[i]);
+            GLoader3D hero = SpineManager.Instance.LoadSpineLoader(heroConf.Model);
+            SpineManager.Instance.SetSpine(hero, heroConf.skin);
+            if (run)
+            {
+                HeroRunScene(hero, i, heroes[i]);
+            }
+            else
+            {
+                LoadAllHeroes(hero, i, heroes[i]);
+            }
+        }
     }
 
     private void UpdateTaskRed(object[] data)

@@ -104,6 +104,7 @@ public class MaterialCell : ListCell
         }
         /// <summary>
         /// 获取关卡未解锁提示文本
+        /// Only the "chapter-index" argument: Bubble formats string 2052 with it.
         /// </summary>
         private string GetLockDes()
         {
@@ -119,7 +120,7 @@ public class MaterialCell : ListCell
                 {
                     chapterId = chapterConf[i].id;
                     int index = curId - chapterConf[i].name_des + 1;
-                    return Singleton<StringConfMgr>.Instance.GetLanguage(2052, chapterId.ToString() + "-" + index.ToString());
+                    return chapterId.ToString() + "-" + index.ToString();
                 }
             }
             // An empty string is returned when no chapter range contains the id.

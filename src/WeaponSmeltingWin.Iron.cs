@@ -268,8 +268,11 @@ public partial class WeaponSmeltingWin
 				ctrStep.SetSelectedIndex(4);
 
 				// Closing waits for the furnace gear to stop, then passes createInfo to assembly.
+				// The listener removes itself: Hide moves the controller again, and the gear's
+				// next stop must not reopen assembly.
 				comLuzi.onGearStop.Add(() =>
 				{
+						comLuzi.onGearStop.Clear();
 						Hide();
 						AudioManager.Instance.PauseHeating();
 						WindowManager.Instance.ShowWind(WinName.WeaponAssembleWin, createInfo);

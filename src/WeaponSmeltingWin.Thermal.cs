@@ -72,6 +72,11 @@ public partial class WeaponSmeltingWin
 				// disables touch and does not remove them.
 				btnHasten.onTouchBegin.Add(HoldAddSpeed);
 				btnHasten.onTouchEnd.Add(EndAddSpeed);
+				// OnDumComplate removes the chain handlers and the window is reused, so the next
+				// forge adds them again.
+				btnLalian.onDragStart.Add(OnDragPullStart);
+				btnLalian.onDragEnd.Add(OnDragPullEnd);
+				btnLalian.onPositionChanged.Add(OnDragPullMove);
 				U8SDKInterface.Instance.UMCollect("BuildingLink","Heating", "1");
 		}
 

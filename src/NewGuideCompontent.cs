@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using FairyGUI;
+using ZeroFramework;
+
+/// <summary>
+/// The tutorial driver. Guide rows with childs are groups, run in table order; their childs are
+/// step rows. A step starts when a window in its attach list shows (or is already open when the
+/// step is reached) and ends on EndStep or when a window in its end list shows or hides. A started
+/// step dispatches OnGuideStart with its id, toasts its prompt and plays its dialog; a dialogue
+/// chain ends by attaching a group. The group and step are saved, so a restart resumes there.
+/// </summary>
+public class NewGuideCompontent : Singleton<NewGuideCompontent>
+{
+    const string GroupKey = "newGuideGroup";
+    const string StepKey = "newGuideStep";
+
+    List<GuideConf> groups;
+    /// <summary>
+    /// Index in groups; groups.Count means the guide is finished.
+    /// </summary>
+    int group;
+    int step;
+    bool showing;
+
+    public override void Init()
+    {
+        base.Init();
+        groups = Singleton<GuideConfMgr>.Instance.GetAllModel(c => c.childs != null && c.childs.Count > 0);
+        SetGroup(DataUtils.GetIntData(GroupKey, groups.Count > 0 ? groups[0].id : -1));
+        step = DataUtils.GetIntData(StepKey);
+    }
+
+    GuideConf Cur
+    {
+        get
+        {
+            return group < groups.Count ? Singleton<GuideConfMgr>.Instance.GetModel(groups[group].childs[step]) : null;
+        }
+    }
+
+    /// <summary>
+    /// True while the current group or step is id.
+    /// </summary>
+    public bool HasGuide(int id)
+    {
+        return Cur != null && (groups[group].id == id || Cur.id == id);
+    }
+
+    public bool HasGuideShow(int id)
+    {
+        return showing && Cur.id == id;
+    }
+
+    public void OnWinShow(string winName)
+    {
+        if (showing && Has(Cur.end, winName))
+        {
+            EndStep();
+        }
+        if (Cur != null && Has(Cur.attach, winName))
+        {
+            Start();
+        }
+    }
+
+    public void OnWinHide(string winName)
+    {
+        if (showing && Has(Cur.end, winName))
+        {
+            EndStep();
+        }
+    }
+
+    /// <summary>
+    /// Ends the showing step (no-op when none) and moves on to the next one.
+    /// </summary>
+    public void EndStep()
+    {
+        if (!showing)
+            return;
+        showing = false;
+        if (++step >= groups[group].childs.Count)
+        {
+            group++;
+            step = 0;
+        }
+        Save();
+        TryAttach();
+    }
+
+    /// <summary>
+    /// Starts child index of the current group, unless a step is showing already.
+    /// </summary>
+    public void AttchNomarlStep(int index)
+    {
+        if (Cur == null || showing)
+            return;
+        step = index;
+        Start();
+    }
+
+    /// <summary>
+    /// Moves to group guideId (an unknown id finishes the guide).
+    /// </summary>
+    public void AttchGroupStep(int guideId)
+    {
+        showing = false;
+        SetGroup(guideId);
+        step = 0;
+        Save();
+        TryAttach();
+    }
+
+    void SetGroup(int id)
+    {
+        group = groups.FindIndex(c => c.id == id);
+        if (group < 0)
+            group = groups.Count;
+    }
+
+    void TryAttach()
+    {
+        GuideConf conf = Cur;
+        if (conf != null && conf.attach != null && Array.Exists(conf.attach, Singleton<WindowManager>.Instance.IsOpenWindow))
+        {
+            Start();
+        }
+    }
+
+    void Start()
+    {
+        showing = true;
+        // On a later frame, after the attaching window's own OnShown has set up its view.
+        Timers.inst.Add(0.1f, 1, Show);
+    }
+
+    void Show(object param)
+    {
+        GuideConf conf = Cur;
+        if (!showing)
+            return;
+        Singleton<EventManager>.Instance.DispatchEvent(EventName.OnGuideStart, conf.id);
+        if (conf.prompt > 0)
+        {
+            UiUtils.Bubble(conf.prompt);
+        }
+        if (!string.IsNullOrEmpty(conf.dialog))
+        {
+            Singleton<DialogueComponent>.Instance.Dialogue(int.Parse(conf.dialog));
+        }
+    }
+
+    void Save()
+    {
+        DataUtils.SaveData(GroupKey, group < groups.Count ? groups[group].id : -1);
+        DataUtils.SaveData(StepKey, step);
+    }
+
+    static bool Has(string[] names, string winName)
+    {
+        return names != null && Array.IndexOf(names, winName) >= 0;
+    }
+}

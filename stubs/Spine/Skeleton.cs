@@ -1,0 +1,156 @@
+// Stand-in for the Spine runtime (namespace Spine; the runtime is not rebuilt): skeleton, slots, skins and attachments as plain data.
+// A placeholder skeleton has no data file, so slots, skins, bones and region attachments are made on first lookup by name.
+using System.Collections.Generic;
+
+namespace Spine
+{
+    public class SkeletonData
+    {
+        readonly List<SlotData> slots = new List<SlotData>();
+        readonly Dictionary<string, Skin> skins = new Dictionary<string, Skin>();
+
+        public float Width { get; set; }
+        public float Height { get; set; }
+
+        public SlotData FindSlot(string slotName)
+        {
+            SlotData slot = slots.Find(s => s.Name == slotName);
+            if (slot == null) slots.Add(slot = new SlotData(slots.Count, slotName));
+            return slot;
+        }
+
+        public int FindSlotIndex(string slotName) => FindSlot(slotName).Index;
+
+        public Skin FindSkin(string skinName)
+        {
+            if (!skins.TryGetValue(skinName, out Skin skin)) skins.Add(skinName, skin = new Skin(skinName));
+            return skin;
+        }
+    }
+
+    public class SlotData
+    {
+        public SlotData(int index, string name) { Index = index; Name = name; }
+
+        public int Index { get; }
+        public string Name { get; }
+    }
+
+    public class Skin
+    {
+        readonly Dictionary<(int, string), Attachment> attachments = new Dictionary<(int, string), Attachment>();
+
+        public Skin(string name) { Name = name; }
+
+        public string Name { get; }
+
+        /// <summary>A region attachment of that name, made on first lookup.</summary>
+        public Attachment GetAttachment(int slotIndex, string name)
+        {
+            if (!attachments.TryGetValue((slotIndex, name), out Attachment a)) attachments.Add((slotIndex, name), a = new RegionAttachment(name));
+            return a;
+        }
+
+        public void SetAttachment(int slotIndex, string name, Attachment attachment) => attachments[(slotIndex, name)] = attachment;
+    }
+
+    public class Skeleton
+    {
+        readonly Dictionary<string, string> attachments = new Dictionary<string, string>();
+        readonly Dictionary<string, Bone> bones = new Dictionary<string, Bone>();
+
+        public Skeleton(SkeletonData data) { Data = data; }
+
+        public SkeletonData Data { get; }
+        public Skin Skin { get; private set; }
+
+        public void SetSkin(string skinName) => Skin = Data.FindSkin(skinName);
+
+        /// <summary>Shows that attachment on the slot; null hides the slot.</summary>
+        public void SetAttachment(string slotName, string attachmentName) => attachments[Data.FindSlot(slotName).Name] = attachmentName;
+
+        /// <summary>The attachment name shown on the slot since the last setup pose; the slot's own name by default.</summary>
+        public string GetAttachmentName(string slotName) => attachments.TryGetValue(slotName, out string a) ? a : slotName;
+
+        public void SetToSetupPose() => attachments.Clear();
+
+        public Bone FindBone(string boneName)
+        {
+            if (!bones.TryGetValue(boneName, out Bone bone)) bones.Add(boneName, bone = new Bone(boneName));
+            return bone;
+        }
+    }
+
+    public class Bone
+    {
+        public Bone(string name) { Name = name; }
+
+        public string Name { get; }
+        public float WorldX { get; set; }
+        public float WorldY { get; set; }
+    }
+
+    public class Attachment
+    {
+        public Attachment(string name) { Name = name; }
+
+        public string Name { get; }
+    }
+
+    public class RegionAttachment : Attachment
+    {
+        public RegionAttachment(string name) : base(name) { }
+
+        public object RendererObject { get; set; }
+        public float RegionWidth { get; set; }
+        public float RegionHeight { get; set; }
+        public float RegionOriginalWidth { get; set; }
+        public float RegionOriginalHeight { get; set; }
+        public float RegionOffsetX { get; set; }
+        public float RegionOffsetY { get; set; }
+        public float ScaleX { get; set; } = 1;
+        public float ScaleY { get; set; } = 1;
+        public float[] UVs { get; private set; } = new float[4];
+        public bool UVsRotated { get; private set; }
+
+        /// <summary>Corners (x, y) of the drawn quad: bottom-left, top-left, top-right, bottom-right.</summary>
+        public float[] Offset { get; } = new float[8];
+
+        public void SetUVs(float u, float v, float u2, float v2, bool rotate)
+        {
+            UVs = new[] { u, v, u2, v2 };
+            UVsRotated = rotate;
+        }
+
+        /// <summary>Recomputes Offset from the region size, offset and scale, centred on the original region.</summary>
+        public void UpdateOffset()
+        {
+            float x1 = (RegionOffsetX - RegionOriginalWidth / 2) * ScaleX, x2 = x1 + RegionWidth * ScaleX;
+            float y1 = (RegionOffsetY - RegionOriginalHeight / 2) * ScaleY, y2 = y1 + RegionHeight * ScaleY;
+            float[] o = { x1, y1, x1, y2, x2, y2, x2, y1 };
+            o.CopyTo(Offset, 0);
+        }
+    }
+
+    public enum TextureWrap
+    {
+        MirroredRepeat,
+        ClampToEdge,
+        Repeat
+    }
+
+    public class AtlasPage
+    {
+        public string name;
+        public int width, height;
+        public TextureWrap uWrap, vWrap;
+        public object rendererObject;
+    }
+
+    public class AtlasRegion
+    {
+        public AtlasPage page;
+        public int width, height, originalWidth, originalHeight;
+        public bool rotate;
+    }
+}
