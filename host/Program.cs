@@ -23,34 +23,46 @@ public static class Program
     /// <summary>Blank and # lines are skipped; each command is echoed as "> command" and followed by two frames.</summary>
     public static void Run(TextReader input, TextWriter output)
     {
+        Start();
+        string line;
+        while ((line = input.ReadLine()) != null && Command(line, output))
+        {
+        }
+        output.Flush();
+    }
+
+    /// <summary>Builds the scene object as the Unity scene holds it and runs the first frame.</summary>
+    public static void Start()
+    {
         GameObject scene = new GameObject("Game");
         scene.AddComponent<AudioSource>();
         scene.AddComponent<AudioManager>();
         scene.AddComponent<AdManager>();
         scene.AddComponent<GamePlay>();
         Frames(1);
-        string line;
-        while ((line = input.ReadLine()) != null)
+    }
+
+    /// <summary>Runs one command line; false on quit.</summary>
+    public static bool Command(string line, TextWriter output)
+    {
+        line = line.Trim();
+        if (line.Length == 0 || line.StartsWith("#"))
+            return true;
+        output.WriteLine("> " + line);
+        string[] args = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (args[0] == "quit")
+            return false;
+        try
         {
-            line = line.Trim();
-            if (line.Length == 0 || line.StartsWith("#"))
-                continue;
-            output.WriteLine("> " + line);
-            string[] args = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (args[0] == "quit")
-                break;
-            try
-            {
-                Execute(args, output);
-            }
-            catch (Exception e)
-            {
-                output.WriteLine("error: " + e.Message);
-            }
-            Frames(2);
-            output.Flush();
+            Execute(args, output);
         }
+        catch (Exception e)
+        {
+            output.WriteLine("error: " + e.Message);
+        }
+        Frames(2);
         output.Flush();
+        return true;
     }
 
     static void Frames(int count)

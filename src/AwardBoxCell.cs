@@ -23,6 +23,7 @@ public class AwardBoxCell : ListCell
     Dictionary<int, int> itemAward;
 
     GComponent comBoxItem;
+    GComponent shakeBox;
     GComponent dailyBoxObtainWin;
     int integral;
 
@@ -99,10 +100,15 @@ public class AwardBoxCell : ListCell
         BoxBtnType state = BoxBtnType.NotReceive;
         integral = TaskComponent.Instance.Integral;
         btnFakeBox.visible = true;
-        // Runs on every SetData and score change; the old handlers go first, or one tap would
-        // open the box once per call and grant its rewards as often.
+        // Runs on every SetData and score change; the old handlers and shake go first, or one tap
+        // would open the box once per call and grant its rewards as often.
         btnBox.onClick.Clear();
         btnFakeBox.onClick.Clear();
+        if (shakeBox != null)
+        {
+            shakeBox.Dispose();
+            shakeBox = null;
+        }
         if (integral < boxIntegral)
         {
             state = BoxBtnType.NotReceive;
@@ -162,7 +168,7 @@ public class AwardBoxCell : ListCell
             case BoxBtnType.CanReceive:
                 btnBox.enabled = true;
                 btnFakeBox.visible = false;
-                GComponent shakeBox = UIPackage.CreateObject("Main", "dailyboxshake").asCom;
+                shakeBox = UIPackage.CreateObject("Main", "dailyboxshake").asCom;
                 btnBox.AddChild(shakeBox);
                 shakeBox.SetPivot(0, 0, true);
                 shakeBox.SetPosition(0,0,0);
@@ -173,7 +179,6 @@ public class AwardBoxCell : ListCell
                     // it as received.
                     curBox.isOpened = true;
                     TaskComponent.Instance.OpenBox(curBox);
-                    shakeBox.Dispose();
                     int allDiamond = 0;
                     foreach (var item in itemAward)
                     {

@@ -13,7 +13,6 @@ public class MaskComponent : Singleton<MaskComponent>
     {
         DestroyMask();
         mask = UIPackage.CreateObject("Resources", "mask").asCom;
-        mask.name = "mask";
         mask.MakeFullScreen();
         mask.alpha = 0.6f;
         mask.sortingOrder = 90;

@@ -8,12 +8,11 @@ using ZeroFramework;
 /// step rows. A step starts when a window in its attach list shows (or is already open when the
 /// step is reached) and ends on EndStep or when a window in its end list shows or hides. A started
 /// step dispatches OnGuideStart with its id, toasts its prompt and plays its dialog; a dialogue
-/// chain ends by attaching a group. The group and step are saved, so a restart resumes there.
+/// chain ends by attaching a group. The group is saved; a restart resumes at its first step.
 /// </summary>
 public class NewGuideCompontent : Singleton<NewGuideCompontent>
 {
     const string GroupKey = "newGuideGroup";
-    const string StepKey = "newGuideStep";
 
     List<GuideConf> groups;
     /// <summary>
@@ -28,7 +27,6 @@ public class NewGuideCompontent : Singleton<NewGuideCompontent>
         base.Init();
         groups = Singleton<GuideConfMgr>.Instance.GetAllModel(c => c.childs != null && c.childs.Count > 0);
         SetGroup(DataUtils.GetIntData(GroupKey, groups.Count > 0 ? groups[0].id : -1));
-        step = DataUtils.GetIntData(StepKey);
     }
 
     GuideConf Cur
@@ -154,7 +152,6 @@ public class NewGuideCompontent : Singleton<NewGuideCompontent>
     void Save()
     {
         DataUtils.SaveData(GroupKey, group < groups.Count ? groups[group].id : -1);
-        DataUtils.SaveData(StepKey, step);
     }
 
     static bool Has(string[] names, string winName)

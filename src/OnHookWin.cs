@@ -51,9 +51,7 @@ public class OnHookWin : WindowBase
 
     void OnClaimClick()
     {
-        var list = rewards;
-        HookTimeComponents.Instance.DrawHookReward();
-        WindowManager.Instance.ShowWind(WinName.HookAwardsWin, list);
+        WindowManager.Instance.ShowWind(WinName.HookAwardsWin, HookTimeComponents.Instance.DrawHookReward());
         Hide();
     }
 }

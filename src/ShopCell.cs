@@ -40,7 +40,7 @@ public class ShopCell : ListCell
     void UpdateState()
     {
         int left = conf.limit - TimeComponent.Instance.GetShopBought(conf.id);
-        txtLimit.text = Singleton<StringConfMgr>.Instance.GetLanguage(6002, left, conf.limit);
+        txtLimit.text = Singleton<StringConfMgr>.Instance.GetLanguage(7102, left, conf.limit);
         // Sold out for today.
         btnBuy.enabled = left > 0;
     }
@@ -49,7 +49,7 @@ public class ShopCell : ListCell
     {
         if (ItemComponent.Instance.GetItemNumById(conf.currency) < conf.price)
         {
-            UiUtils.Bubble(6001, null, Singleton<ItemConfMgr>.Instance.GetModel(conf.currency).Name);
+            UiUtils.Bubble(7101, null, Singleton<ItemConfMgr>.Instance.GetModel(conf.currency).Name);
             return;
         }
         ItemComponent.Instance.SubItem(conf.currency, conf.price);

@@ -4,7 +4,8 @@ using ZeroFramework;
 
 /// <summary>
 /// Melts a weapon down (WinData: WeaponInfo, hero id): it is deleted and its WeaponsConf.Materials
-/// come back (an "any ore" metal, id 0, gives none). The arsenal it came from closes.
+/// come back; an "any ore" metal (0) gives 10004, the ore GetBluePrintProDes counts for it. The
+/// arsenal it came from closes.
 /// </summary>
 public class SmeltWin : WindowBase
 {
@@ -34,10 +35,7 @@ public class SmeltWin : WindowBase
         items.Clear();
         foreach (var kv in conf.Materials)
         {
-            if (kv.Key != 0)
-            {
-                items.Add(new ItemInfo { id = kv.Key, num = kv.Value });
-            }
+            items.Add(new ItemInfo { id = kv.Key == 0 ? 10004 : kv.Key, num = kv.Value });
         }
         listItems.numItems = items.Count;
     }

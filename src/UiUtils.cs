@@ -29,7 +29,6 @@ public static class UiUtils
     public static void Bubble(int strId, GObject parent = null, params object[] args)
     {
         GComponent bubble = UIPackage.CreateObject(DefaultPackage, "bubble").asCom;
-        bubble.name = "bubble";
         bubble.GetChild("title").text = Singleton<StringConfMgr>.Instance.GetLanguage(strId, args);
         float y = GRoot.inst.height * 0.4f;
         if (parent != null)
