@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Runtime.Loader;
 using Xunit;
+using ZeroFramework;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -59,5 +61,23 @@ public static class TestGame
             Program.Command(line, output);
         }
         return output.ToString();
+    }
+
+    /// <summary>
+    /// Before the start: a player past the tutorial at the mission, with a mold weapon of its type
+    /// equipped on each lineup hero.
+    /// </summary>
+    public static void Veteran(int missionId = 90003)
+    {
+        DataUtils.SaveData("firstGamePlot", 1);
+        DataUtils.SaveData("newGuideGroup", -1);
+        DataUtils.SaveData("missionId", missionId);
+        List<int> heroes = MissionComponent.Instance.CurHeroIds;
+        for (int i = 0; i < heroes.Count; i++)
+        {
+            WeaponType type = HeroConfMgr.Instance.GetModel(heroes[i]).type;
+            WeaponsConf conf = WeaponsConfMgr.Instance.GetAllModel(w => w.type == type && w.mould == WeaponMoldType.Mold)[0];
+            WeaponComponent.Instance.AddWeapon(new WeaponInfo { id = "w" + i, bowRod = "w" + i, templateId = conf.id, index = i, atk = 20, curDurability = 100, maxDurability = 100 });
+        }
     }
 }
