@@ -114,6 +114,8 @@ public class MainWin : WindowBase
         AddUIListener(EventName.OnGuideStart, OnGuideStart);
         AddUIListener(EventName.UpdateTasks, UpdateTaskRed);
         AddUIListener(EventName.OnTaskWinHide, UpdateTaskRed);
+        // UpdateTasks reaches this before TaskComponent counts it; a closing window refreshes.
+        AddUIListener(EventName.OnWinHide, UpdateTaskRed);
         AddUIListener(EventName.OnCallHero, data => LoadHeroes(true));
     }
 
@@ -205,6 +207,8 @@ public class MainWin : WindowBase
                 SpineManager.Instance.RecoverSpine(heroLoaders[i]);
                 heroLoaders[i] = null;
             }
+            roleStates[i]?.Dispose();
+            roleStates[i] = null;
         }
 
         if (spinePigeon != null)
@@ -544,6 +548,9 @@ public class MainWin : WindowBase
         int index = WeaponComponent.Instance.HeroIndex;
         int heroID = heroes[index];
         GButton roleState = roleStates[index];
+        // A hero still to walk in gets its bubble from its state then.
+        if (roleState == null)
+            return;
         // Clear the old click handler first, because BtnEventChange adds a new one and handlers
         // would otherwise pile up.
         roleState.RemoveEventListeners();
@@ -681,7 +688,8 @@ public class MainWin : WindowBase
         int heroID = heroes[index];
         HeroConf heroconf = HeroConfMgr.Instance.GetModel(heroID);
         var hero = heroLoaders[index];
-
+        if (hero == null)
+            return;
 
         var skeletonAnimation = hero.spineAnimation;
         string aniName = "daiji";

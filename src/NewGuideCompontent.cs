@@ -6,9 +6,10 @@ using ZeroFramework;
 /// <summary>
 /// The tutorial driver. Guide rows with childs are groups, run in table order; their childs are
 /// step rows. A step starts when a window in its attach list shows (or is already open when the
-/// step is reached) and ends on EndStep or when a window in its end list shows or hides. A started
-/// step dispatches OnGuideStart with its id, toasts its prompt and plays its dialog; a dialogue
-/// chain ends by attaching a group. The group is saved; a restart resumes at its first step.
+/// step is reached) and ends when a window in its end list shows or hides (with no end list: on
+/// EndStep). A started step dispatches OnGuideStart with its id, toasts its prompt and plays its
+/// dialog; a dialogue chain ends by attaching a group. The group is saved; a restart resumes at
+/// its first step.
 /// </summary>
 public class NewGuideCompontent : Singleton<NewGuideCompontent>
 {
@@ -54,7 +55,7 @@ public class NewGuideCompontent : Singleton<NewGuideCompontent>
     {
         if (showing && Has(Cur.end, winName))
         {
-            EndStep();
+            Next();
         }
         if (Cur != null && Has(Cur.attach, winName))
         {
@@ -66,17 +67,21 @@ public class NewGuideCompontent : Singleton<NewGuideCompontent>
     {
         if (showing && Has(Cur.end, winName))
         {
-            EndStep();
+            Next();
         }
     }
 
     /// <summary>
-    /// Ends the showing step (no-op when none) and moves on to the next one.
+    /// Ends the showing step unless none shows or it waits for its end windows.
     /// </summary>
     public void EndStep()
     {
-        if (!showing)
-            return;
+        if (showing && Cur.end == null)
+            Next();
+    }
+
+    void Next()
+    {
         showing = false;
         if (++step >= groups[group].childs.Count)
         {
