@@ -7,7 +7,7 @@ using ZeroFramework;
 
 /// <summary>
 /// Idle rewards since the last claim ("hookStart", DateTime ticks) and the quick idle: three uses a
-/// day ("hurryDay", "hurryUsed"), the first by ad, the rest for diamonds.
+/// day ("hurryUsed", cleared by TimeComponent's daily reset), the first by ad, the rest for diamonds.
 /// </summary>
 public class HookTimeComponents : Singleton<HookTimeComponents>
 {
@@ -21,11 +21,9 @@ public class HookTimeComponents : Singleton<HookTimeComponents>
     /// </summary>
     public int MaxHurryHookTime { get { return 2; } }
 
-    static int Today { get { return (int)(DateTime.Today.Ticks / TimeSpan.TicksPerDay); } }
-
     public int HurryHookNum
     {
-        get { return MaxHurryNum - (DataUtils.GetIntData("hurryDay") == Today ? DataUtils.GetIntData("hurryUsed") : 0); }
+        get { return MaxHurryNum - DataUtils.GetIntData("hurryUsed"); }
     }
 
     public void StartHook()
@@ -88,10 +86,11 @@ public class HookTimeComponents : Singleton<HookTimeComponents>
     }
 
     /// <summary>
-    /// Seconds until tomorrow, when the quick-idle uses refill.
+    /// Seconds until tomorrow, when the quick-idle uses refill; runs the daily reset first.
     /// </summary>
     public int GetHurryRefreshTime()
     {
+        TimeComponent.Instance.OnGameAwakeToTask(DateTime.Now);
         return (int)Math.Ceiling((DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds);
     }
 
@@ -105,7 +104,6 @@ public class HookTimeComponents : Singleton<HookTimeComponents>
             return;
         }
         DataUtils.SaveData("hurryUsed", MaxHurryNum - HurryHookNum + 1);
-        DataUtils.SaveData("hurryDay", Today);
         List<ItemInfo> list = Reward(MaxHurryHookTime * 3600);
         ItemComponent.Instance.AddItems(list);
         WindowManager.Instance.ShowWind("HurryAwardsWin", list);

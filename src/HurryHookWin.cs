@@ -44,7 +44,7 @@ public class HurryHookWin : WindowBase
         // Seconds until the use count refreshes; counted down once per second by the timer below.
         hurryTime = Singleton<HookTimeComponents>.Instance.GetHurryRefreshTime();
         UpdateView();
-        // Repeats every second without end; the first tick is called directly so the text shows at
+        // Repeats every second until hidden; the first tick is called directly so the text shows at
         // once instead of one second later.
         Timers.inst.Add(1, -1, UpdateNormalTimeText);
         UpdateNormalTimeText(null);
@@ -78,6 +78,12 @@ public class HurryHookWin : WindowBase
             btnUse.text = Singleton<HookTimeComponents>.Instance.ConSumeNum.ToString();
             btnCtr.selectedIndex = 0;
         }
+    }
+
+    protected override void OnHide()
+    {
+        base.OnHide();
+        Timers.inst.Remove(UpdateNormalTimeText);
     }
 
     private void OnCloseClick()

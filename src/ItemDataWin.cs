@@ -57,6 +57,7 @@ public class ItemDataWin : WindowBase
         // use page 2.
         ctr.selectedIndex = 1;
         txtName.text = conf.Name;
+        txtDes.text = Singleton<StringConfMgr>.Instance.GetLanguage(conf.des);
         switch (conf.type)
         {
             case ItemType.Paper:

@@ -22,8 +22,7 @@ public class MainTaskCell : ListCell
     GObject entrance;
     GObject car;
     /// <summary>
-    /// Filled from the task config in SetData and cleared only when the task window hides, so a
-    /// second SetData on the same row before that adds to the existing entries.
+    /// Filled from the task config in SetData, cleared first there and when the task window hides.
     /// </summary>
     Dictionary<int, int> reward = new Dictionary<int, int>();
     List<int> itemIds = new List<int>();
@@ -65,6 +64,8 @@ public class MainTaskCell : ListCell
         diaPos = (Vector3)datas[3];
         coinPos = (Vector3)datas[4];
         contentPane = (GComponent)datas[5];
+        reward.Clear();
+        itemIds.Clear();
         int taskid = curTask.id;
         MainTaskConf mConfCommon = Singleton<MainTaskConfMgr>.Instance.GetModel(taskid);
 

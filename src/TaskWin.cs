@@ -3,8 +3,8 @@ using UnityEngine;
 using ZeroFramework;
 
 /// <summary>
-/// Tasks: daily tasks, the point boxes and the main tasks. The box and main task cells keep their
-/// rewards until OnTaskWinHide, so those lists are rendered once per show.
+/// Tasks: daily tasks, the point boxes and the main tasks. The box cells keep their rewards until
+/// OnTaskWinHide, so that list is rendered once per show.
 /// </summary>
 public class TaskWin : WindowBase
 {
@@ -68,7 +68,10 @@ public class TaskWin : WindowBase
     void OnWinHide(object[] data)
     {
         if (WinName.ADPopWin.Equals(data[0]))
+        {
             listDaily.numItems = TaskComponent.Instance.DailyTasks.Count;
+            listMain.numItems = TaskComponent.Instance.MainTasks.Count;
+        }
     }
 
     void RenderDaily(int index, GObject obj)

@@ -22,14 +22,14 @@ public class TimeComponent : Singleton<TimeComponent>
     }
 
     /// <summary>
-    /// A new day since the saved one resets the daily tasks, boxes and points (quick-idle uses
-    /// follow the day in HookTimeComponents).
+    /// A new day since the saved one resets the daily tasks, boxes, points and quick-idle uses.
     /// </summary>
     public void OnGameAwakeToTask(DateTime now)
     {
         if (DataUtils.GetIntData("taskDay") != Day(now))
         {
             TaskComponent.Instance.ResetDaily();
+            DataUtils.SaveData("hurryUsed", 0);
             DataUtils.SaveData("taskDay", Day(now));
         }
     }
