@@ -351,6 +351,7 @@ public class BattleEndWin : WindowBase
         {
             // With no skill config the unlock chain ends and the game goes straight to the main
             // panel.
+            comUnlock.visible = false;
             GoToNextMission();
             return;
         }

@@ -83,7 +83,7 @@ public class FightHelper
                     {
                         restrain = true;
                     }
-                    else if (userElement == ElementType.Soil && targetElement == ElementType.Fire)
+                    else if (userElement == ElementType.Soil && targetElement == ElementType.Water)
                     {
                         restrain = true;
                     }

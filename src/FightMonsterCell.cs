@@ -23,9 +23,6 @@ public class FightMonsterCell : ListCell
         monster = GetController("monster");
         point1 = GetChild("n33");
         point2 = GetChild("n32");
-        // Read once when the cell is built; a reused cell keeps the boss flag of the mission it
-        // was created in.
-        isBossMission = Singleton<MissionComponent>.Instance.CurMissionIsBossMission();
         EventManager.Instance.AddGameWorldListener(EventName.OnBatchChanged, OnBatchChanged);
     }
     
@@ -34,6 +31,7 @@ public class FightMonsterCell : ListCell
         base.SetData(datas);
         batch = (int) datas[0];
         totalBatch = (int) datas[1];
+        isBossMission = Singleton<MissionComponent>.Instance.CurMissionIsBossMission();
         // Wave 0 starts as current.
         if (batch == 0)
         {

@@ -26,6 +26,7 @@ public class FightWin : WindowBase
     private GTextField mission;
     private GObject pos;
     private GObject maskPos;
+    private List<GObject> sceneObjs;
     public override string panelName
     {
         get
@@ -62,7 +63,7 @@ public class FightWin : WindowBase
         pos = contentPane.GetChild("pos");
         maskPos = contentPane.GetChild("maskPos");
         mission = fightMissionData.GetChild("txt_Mission").asTextField;
-        mission.text = MissionComponent.Instance.CurMissionName();
+        sceneObjs = new List<GObject>(contentPane.GetChildren());
         // The order of these skill ids is the order of the skill bar; GetFirstLockedSkill maps
         // index i to list child i.
         carSkills = new List<int>() { 200091, 200092, 200093, 200094, 200095, 200096 };
@@ -76,6 +77,15 @@ public class FightWin : WindowBase
     protected override void OnShown()
     {
         base.OnShown();
+        mission.text = MissionComponent.Instance.CurMissionName();
+        // The window is reused: what the last battle left (head bars, the box, its coins) goes.
+        foreach (GObject obj in contentPane.GetChildren())
+        {
+            if (!sceneObjs.Contains(obj))
+            {
+                obj.Dispose();
+            }
+        }
         if (NewGuideCompontent.Instance.HasGuide(17))
         {
             NewGuideCompontent.Instance.AttchNomarlStep(0);
