@@ -119,7 +119,6 @@ public class BluePrintItem : ListCell
             else
             {
                 ctrState.selectedIndex = 1;
-                this.touchable = false;
             }
         }
 

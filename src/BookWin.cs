@@ -277,9 +277,7 @@ public class BookWin : WindowBase
             materials.Clear();
         else
             materials = new Dictionary<int, int>();
-        // materials refers to the config's dictionary itself, so the Clear in OnHide also empties
-        // curConf.Materials.
-        materials = curConf.Materials;
+        materials = new Dictionary<int, int>(curConf.Materials);
         // itemids holds the keys in enumeration order so the list renderer can index materials by
         // position.
         itemids = new int[materials.Count];

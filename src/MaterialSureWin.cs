@@ -116,7 +116,7 @@ public class MaterialSureWin : WindowBase
             txtNeenedNum.text = "X" + lackNum.ToString();
         }
 
-        txtAdToAdd.text = StringConfMgr.Instance.GetLanguage(2005, lackNum,name);
+        txtAdToAdd.text = lackNum > 0 ? StringConfMgr.Instance.GetLanguage(2005, lackNum,name) : "";
 
         //属性加成
         int[] cailiaoAdd = GlobalConfMgr.Instance.GetCailiaoAdd(itemId);

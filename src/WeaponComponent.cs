@@ -3,8 +3,8 @@ using UnityEngine;
 using ZeroFramework;
 
 /// <summary>
-/// Owned weapons ("weapons"), the template ids ever forged ("weaponBooks") and the blueprints
-/// unlocked by missions ("weaponUnlock").
+/// Owned weapons ("weapons"), the blueprint ids ever forged ("weaponBooks": BookWin opens on the
+/// first one's type) and the blueprints unlocked by missions ("weaponUnlock").
 /// </summary>
 public class WeaponComponent : Singleton<WeaponComponent>
 {
@@ -38,12 +38,12 @@ public class WeaponComponent : Singleton<WeaponComponent>
     }
 
     /// <summary>
-    /// The forge's new weapon; its template counts as made for the handbook.
+    /// The forge's new weapon; a blueprint's template counts as made for the handbook.
     /// </summary>
     public void AddWeapon(WeaponInfo info)
     {
         weapons.Add(info);
-        if (!books.Contains(info.templateId))
+        if (WeaponsConfMgr.Instance.GetModel(info.templateId).mould == WeaponMoldType.BluePrint && !books.Contains(info.templateId))
         {
             books.Add(info.templateId);
             DataUtils.SaveData("weaponBooks", books);

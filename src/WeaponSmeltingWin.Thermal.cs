@@ -139,7 +139,6 @@ public partial class WeaponSmeltingWin
 				// Only the remaining angle is replayed at the new speed. Example: at 180 degrees
 				// with max 10 and speed 2, the new tween takes 2.5 s.
 				float dur = (float) (360 - thermalTweener.value.d) / 360 * maxThermalTime / curThermalSpeed;
-				if (clipFire.scaleX == 1) return;
 				float a = 0.5f;
 				if (hasCall < curThermalSpeed)
 				{

@@ -51,6 +51,7 @@ public partial class WeaponSmeltingWin: WindowBase
 				// Tweeners and timers outlive the hidden window. They are stopped here so their
 				// callbacks do not touch stale state when the window is shown again.
 				KilllalianBackTweener();
+				Timers.inst.Remove(OnIronChang);
 				KillThermalTweener();
 				aniLalian.Play(0, 0, 0, 0, null);
 				btnLalian.touchable = false;
@@ -76,7 +77,6 @@ public partial class WeaponSmeltingWin: WindowBase
 		protected override void OnBtnClose()
 		{
 				base.OnBtnClose();
-				imgCailiaos.Clear();
 				KillThermalTweener();
 				PanelManager.Instance.GoToPanel("Main");
 		}
