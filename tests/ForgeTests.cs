@@ -110,6 +110,7 @@ public class ForgeTests
             Assert.Null(Weapon("w0"));
             Assert.Equal(60, ItemComponent.Instance.GetItemNumById(10004));
             Assert.Contains("roleState GButton icon=ui://Main/sprite_sword", s);
+            Assert.Contains("window WeaponSelectWin", TestGame.Play("tap MainWin/roleState\nwait 0.5\nscreen"));
         });
     }
 
@@ -129,7 +130,7 @@ public class ForgeTests
             Assert.Contains("window WeaponSmeltingWin c1=2", s);
             Assert.Contains("n0 GLoader url=ui://Resources/item_10004", s);
             Assert.Equal(40, ItemComponent.Instance.GetItemNumById(10004));
-            s = TestGame.Play("wait 5.7\n" + Pour + "screen");
+            s = TestGame.Play("wait 5.8\n" + Pour + "screen");
             Assert.Contains("window WeaponAssembleWin", s);
             Assert.Equal(1f, CreateInfo().step1);
             s = TestGame.Play("tap WeaponAssembleWin/list_Parts/0\ntap WeaponAssembleWin/list_Parts/2\nscreen");
