@@ -69,9 +69,6 @@ namespace Spine
         /// <summary>Shows that attachment on the slot; null hides the slot.</summary>
         public void SetAttachment(string slotName, string attachmentName) => attachments[Data.FindSlot(slotName).Name] = attachmentName;
 
-        /// <summary>The attachment name shown on the slot since the last setup pose; the slot's own name by default.</summary>
-        public string GetAttachmentName(string slotName) => attachments.TryGetValue(slotName, out string a) ? a : slotName;
-
         public void SetToSetupPose() => attachments.Clear();
 
         public Bone FindBone(string boneName)
@@ -109,26 +106,14 @@ namespace Spine
         public float RegionOffsetX { get; set; }
         public float RegionOffsetY { get; set; }
         public float ScaleX { get; set; } = 1;
-        public float ScaleY { get; set; } = 1;
-        public float[] UVs { get; private set; } = new float[4];
-        public bool UVsRotated { get; private set; }
 
-        /// <summary>Corners (x, y) of the drawn quad: bottom-left, top-left, top-right, bottom-right.</summary>
-        public float[] Offset { get; } = new float[8];
-
+        /// <summary>Nothing is drawn, so the region's quad is not computed.</summary>
         public void SetUVs(float u, float v, float u2, float v2, bool rotate)
         {
-            UVs = new[] { u, v, u2, v2 };
-            UVsRotated = rotate;
         }
 
-        /// <summary>Recomputes Offset from the region size, offset and scale, centred on the original region.</summary>
         public void UpdateOffset()
         {
-            float x1 = (RegionOffsetX - RegionOriginalWidth / 2) * ScaleX, x2 = x1 + RegionWidth * ScaleX;
-            float y1 = (RegionOffsetY - RegionOriginalHeight / 2) * ScaleY, y2 = y1 + RegionHeight * ScaleY;
-            float[] o = { x1, y1, x1, y2, x2, y2, x2, y1 };
-            o.CopyTo(Offset, 0);
         }
     }
 
