@@ -2,6 +2,7 @@
 // of one object and its handlers.
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace FairyGUI
 {
@@ -43,7 +44,7 @@ namespace FairyGUI
             EventContext context = new EventContext(data);
             foreach (Delegate d in _handlers.ToArray())
                 if (_handlers.Contains(d))
-                    Timers.Call(() =>
+                    PlayerLoop.Run(() =>
                     {
                         if (d is EventCallback1 c1)
                             c1(context);

@@ -5,7 +5,7 @@ using System.Xml.Linq;
 
 namespace FairyGUI
 {
-    /// <summary>Items are children; numItems makes or removes them and renders each at once.</summary>
+    /// <summary>Items are children; numItems makes or removes them and renders each at once; a click selects the item.</summary>
     public class GList : GComponent
     {
         readonly List<GObject> _pool = new List<GObject>();
@@ -13,9 +13,6 @@ namespace FairyGUI
 
         /// <summary>Url (ui://Package/item) new items are made from.</summary>
         public string defaultItem;
-
-        /// <summary>single (a click selects the item) or none.</summary>
-        internal string selectionMode = "single";
 
         public ListItemRenderer itemRenderer;
 
@@ -70,8 +67,7 @@ namespace FairyGUI
 
         internal void ClickItem(GObject item)
         {
-            if (selectionMode != "none")
-                selectedIndex = GetChildIndex(item);
+            selectedIndex = GetChildIndex(item);
             onClickItem.Call(item);
         }
 
@@ -79,7 +75,6 @@ namespace FairyGUI
         {
             base.Setup(e);
             defaultItem = A(e, "defaultItem") ?? defaultItem;
-            selectionMode = A(e, "selectionMode") ?? selectionMode;
         }
     }
 }

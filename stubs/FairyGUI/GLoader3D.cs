@@ -32,7 +32,6 @@ namespace FairyGUI
         /// <summary>When on, the loader takes the size of its content.</summary>
         public bool autoSize
         {
-            get { return _autoSize; }
             set
             {
                 _autoSize = value;

@@ -1,6 +1,5 @@
 // Stand-in for FairyGUI (a small working replacement written from the game's call sites): the base of
 // every UI object: place, size, scale, pivot, flags, events, tweens and coordinate conversion.
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Xml.Linq;
@@ -43,11 +42,7 @@ namespace FairyGUI
             set { SetPosition(value.x, value.y, value.z); }
         }
 
-        public float width
-        {
-            get { return _width; }
-            set { SetSize(value, _height); }
-        }
+        public float width => _width;
 
         public float height
         {
@@ -82,7 +77,6 @@ namespace FairyGUI
         /// <summary>Disabled means grayed and not touchable.</summary>
         public bool enabled
         {
-            get { return !grayed && touchable; }
             set { grayed = !value; touchable = value; }
         }
 

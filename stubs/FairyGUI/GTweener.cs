@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace FairyGUI
 {
-    /// <summary>A tween from its start values to its end values. One OnComplete and one OnUpdate slot: the last set wins.</summary>
+    /// <summary>A tween from its start values to its end values. One OnComplete slot and one slot for each OnUpdate overload: the last set wins.</summary>
     public class GTweener
     {
         readonly GObject _target;
@@ -69,7 +69,7 @@ namespace FairyGUI
             {
                 Set(1);
                 if (_onComplete != null)
-                    Timers.Call(() => _onComplete());
+                    PlayerLoop.Run(() => _onComplete());
             }
         }
 
@@ -101,9 +101,9 @@ namespace FairyGUI
             value.y = (float)(_startY + (_endY - _startY) * k);
             _apply?.Invoke(value);
             if (_onUpdate != null)
-                Timers.Call(() => _onUpdate());
+                PlayerLoop.Run(() => _onUpdate());
             if (_onUpdate1 != null)
-                Timers.Call(() => _onUpdate1(this));
+                PlayerLoop.Run(() => _onUpdate1(this));
         }
     }
 }

@@ -9,57 +9,51 @@ namespace FairyGUI
     {
         public static readonly Stage inst = new Stage();
 
+        bool _soundEnabled = true;
+        AudioClip _sound, _oneShotSound;
         float _oneShotTime;
 
         Stage() : base(null)
         {
         }
 
-        public bool soundEnabled { get; private set; } = true;
-
-        /// <summary>The sound started by PlaySound, until StopSound.</summary>
-        public AudioClip sound { get; private set; }
-
-        /// <summary>The last one-shot sound played.</summary>
-        public AudioClip oneShotSound { get; private set; }
-
         /// <summary>Any tap on the stage.</summary>
         public EventListener onClick => Listener("onClick");
 
         public void EnableSound()
         {
-            soundEnabled = true;
+            _soundEnabled = true;
         }
 
         public void DisableSound()
         {
-            soundEnabled = false;
-            sound = null;
+            _soundEnabled = false;
+            _sound = null;
         }
 
         public void PlayOneShotSound(AudioClip clip)
         {
-            if (!soundEnabled || clip == null)
+            if (!_soundEnabled || clip == null)
                 return;
-            oneShotSound = clip;
+            _oneShotSound = clip;
             _oneShotTime = Time.time;
         }
 
         public void PlaySound(AudioClip clip)
         {
-            sound = soundEnabled ? clip : null;
+            _sound = _soundEnabled ? clip : null;
         }
 
         public void StopSound()
         {
-            sound = null;
+            _sound = null;
         }
 
         /// <summary>The PlaySound clip of that name, or a one-shot of that name played within the last second.</summary>
         public bool IsPlaying(string name)
         {
-            return sound != null && sound.name == name
-                || oneShotSound != null && oneShotSound.name == name && Time.time - _oneShotTime < 1;
+            return _sound != null && _sound.name == name
+                || _oneShotSound != null && _oneShotSound.name == name && Time.time - _oneShotTime < 1;
         }
 
         /// <summary>World space (y up) to stage space: each axis is multiplied by direction's.</summary>

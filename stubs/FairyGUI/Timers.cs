@@ -1,6 +1,5 @@
 // Stand-in for FairyGUI (a small working replacement written from the game's call sites): timers on
 // game time. They also drive tweens, transitions, gear timing and painting.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -67,22 +66,9 @@ namespace FairyGUI
                 // The last repetition is removed first, so the callback may add itself again.
                 if (t.repeat > 0 && ++t.count >= t.repeat)
                     _items.Remove(t);
-                Call(() => t.callback(t.param));
+                PlayerLoop.Run(() => t.callback(t.param));
             }
             _frame++;
-        }
-
-        /// <summary>Runs a game callback; an exception is logged with its stack and play goes on, as in Unity.</summary>
-        internal static void Call(Action a)
-        {
-            try
-            {
-                a();
-            }
-            catch (Exception e)
-            {
-                Debug.LogError(e.ToString());
-            }
         }
     }
 }

@@ -89,12 +89,8 @@ namespace FairyGUI
                         com.Controllers.Add(new Controller(com, GObject.A(k, "name"), (int)GObject.F(k, "pages", 2), (int)GObject.F(k, "selected", 0)));
                     else if (tag == "transition")
                         com.transitions.Add(new Transition(k));
-                    else if (tag != "label")
-                    {
-                        GObject child = Child(k);
-                        if (child != null)
-                            com.AddChild(child);
-                    }
+                    else if (Child(k) is GObject child)
+                        com.AddChild(child);
                 }
             obj.Setup(e);
         }

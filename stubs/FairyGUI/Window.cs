@@ -1,5 +1,7 @@
 // Stand-in for FairyGUI (a small working replacement written from the game's call sites): a window
 // shown on GRoot.
+using UnityEngine;
+
 namespace FairyGUI
 {
     /// <summary>Show puts the window on top of GRoot (OnInit the first time, OnShown when it was not showing); Hide takes it off (OnHide).</summary>
@@ -33,10 +35,10 @@ namespace FairyGUI
             if (!_inited)
             {
                 _inited = true;
-                Timers.Call(OnInit);
+                PlayerLoop.Run(OnInit);
             }
             if (!wasShowing)
-                Timers.Call(OnShown);
+                PlayerLoop.Run(OnShown);
         }
 
         public void Hide()
@@ -44,7 +46,7 @@ namespace FairyGUI
             if (!isShowing)
                 return;
             RemoveFromParent();
-            Timers.Call(OnHide);
+            PlayerLoop.Run(OnHide);
         }
 
         protected virtual void OnInit()

@@ -23,7 +23,7 @@ namespace Spine
 
         public Skin FindSkin(string skinName)
         {
-            if (!skins.TryGetValue(skinName, out Skin skin)) skins.Add(skinName, skin = new Skin(skinName));
+            if (!skins.TryGetValue(skinName, out Skin skin)) skins.Add(skinName, skin = new Skin());
             return skin;
         }
     }
@@ -40,64 +40,51 @@ namespace Spine
     {
         readonly Dictionary<(int, string), Attachment> attachments = new Dictionary<(int, string), Attachment>();
 
-        public Skin(string name) { Name = name; }
-
-        public string Name { get; }
-
         /// <summary>A region attachment of that name, made on first lookup.</summary>
         public Attachment GetAttachment(int slotIndex, string name)
         {
-            if (!attachments.TryGetValue((slotIndex, name), out Attachment a)) attachments.Add((slotIndex, name), a = new RegionAttachment(name));
+            if (!attachments.TryGetValue((slotIndex, name), out Attachment a)) attachments.Add((slotIndex, name), a = new RegionAttachment());
             return a;
         }
 
         public void SetAttachment(int slotIndex, string name, Attachment attachment) => attachments[(slotIndex, name)] = attachment;
     }
 
+    /// <summary>Nothing is drawn, so the skin, the slots' attachments and the pose are not kept.</summary>
     public class Skeleton
     {
-        readonly Dictionary<string, string> attachments = new Dictionary<string, string>();
         readonly Dictionary<string, Bone> bones = new Dictionary<string, Bone>();
 
         public Skeleton(SkeletonData data) { Data = data; }
 
         public SkeletonData Data { get; }
-        public Skin Skin { get; private set; }
 
-        public void SetSkin(string skinName) => Skin = Data.FindSkin(skinName);
+        public void SetSkin(string skinName) => Data.FindSkin(skinName);
 
-        /// <summary>Shows that attachment on the slot; null hides the slot.</summary>
-        public void SetAttachment(string slotName, string attachmentName) => attachments[Data.FindSlot(slotName).Name] = attachmentName;
+        public void SetAttachment(string slotName, string attachmentName) => Data.FindSlot(slotName);
 
-        public void SetToSetupPose() => attachments.Clear();
+        public void SetToSetupPose() { }
 
         public Bone FindBone(string boneName)
         {
-            if (!bones.TryGetValue(boneName, out Bone bone)) bones.Add(boneName, bone = new Bone(boneName));
+            if (!bones.TryGetValue(boneName, out Bone bone)) bones.Add(boneName, bone = new Bone());
             return bone;
         }
     }
 
+    /// <summary>A placeholder skeleton's bones stay at its origin.</summary>
     public class Bone
     {
-        public Bone(string name) { Name = name; }
-
-        public string Name { get; }
-        public float WorldX { get; set; }
-        public float WorldY { get; set; }
+        public float WorldX { get; }
+        public float WorldY { get; }
     }
 
     public class Attachment
     {
-        public Attachment(string name) { Name = name; }
-
-        public string Name { get; }
     }
 
     public class RegionAttachment : Attachment
     {
-        public RegionAttachment(string name) : base(name) { }
-
         public object RendererObject { get; set; }
         public float RegionWidth { get; set; }
         public float RegionHeight { get; set; }
@@ -119,9 +106,7 @@ namespace Spine
 
     public enum TextureWrap
     {
-        MirroredRepeat,
-        ClampToEdge,
-        Repeat
+        ClampToEdge
     }
 
     public class AtlasPage

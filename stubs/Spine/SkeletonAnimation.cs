@@ -42,12 +42,11 @@ namespace Spine.Unity
         /// <summary>Name of the animation on track 0, or null.</summary>
         public string AnimationName => state?.GetCurrent(0)?.Animation.Name;
 
-        /// <summary>Builds skeleton and state from skeletonDataAsset; an existing state is kept unless overwrite.</summary>
+        /// <summary>Builds a new skeleton and state from skeletonDataAsset.</summary>
         public void Initialize(bool overwrite)
         {
-            if (state != null && !overwrite) return;
-            skeleton = skeletonDataAsset == null ? null : new Skeleton(skeletonDataAsset.GetSkeletonData(false));
-            state = skeletonDataAsset == null ? null : new Spine.AnimationState();
+            skeleton = new Skeleton(skeletonDataAsset.GetSkeletonData(false));
+            state = new Spine.AnimationState();
         }
 
         void Update()

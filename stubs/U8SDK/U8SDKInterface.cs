@@ -26,9 +26,7 @@ public class U8SDKInterface
     /// <summary>Set by a test to make sign-in and ads fail.</summary>
     public bool failAnswers;
 
-    public bool initialized { get; private set; }
-
-    public void Init() => initialized = true;
+    public void Init() { }
 
     /// <summary>GAME_CHANNEL, default 0 (no sign-in needed).</summary>
     public int GetChannelId() => int.TryParse(Environment.GetEnvironmentVariable("GAME_CHANNEL"), out int id) ? id : 0;

@@ -30,13 +30,9 @@ namespace UnityEngine
         public static Rect safeArea => new Rect(0, 0, width, height);
     }
 
+    /// <summary>Only named by the game's log callback.</summary>
     public enum LogType
     {
-        Error,
-        Assert,
-        Warning,
-        Log,
-        Exception
     }
 
     /// <summary>Writes to standard error, so standard output stays the host's screen.</summary>

@@ -10,17 +10,16 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
-        public bool isPlaying { get; private set; }
 
-        public void Play() => isPlaying = true;
-        public void Pause() => isPlaying = false;
+        public void Play() { }
+        public void Pause() { }
     }
 
     public class ParticleSystem : Component
     {
         public struct MainModule
         {
-            public float duration { get; set; }
+            public float duration { get; }
         }
 
         public MainModule main;

@@ -65,8 +65,8 @@ namespace UnityEngine
 
         public Transform transform => gameObject.transform;
 
-        /// <summary>This component when it is a T, else the first T on the same GameObject.</summary>
-        public T GetComponent<T>() => this is T t ? t : gameObject.GetComponent<T>();
+        /// <summary>The first T on the same GameObject.</summary>
+        public T GetComponent<T>() => gameObject.GetComponent<T>();
     }
 
     public class Transform : Component

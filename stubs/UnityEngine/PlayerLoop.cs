@@ -56,8 +56,8 @@ namespace UnityEngine
             if (m != null) Run(() => m.Invoke(b, null));
         }
 
-        /// <summary>An exception is logged and the loop goes on.</summary>
-        static void Run(Action a)
+        /// <summary>Runs a game callback: an exception is logged with its stack and play goes on, as in Unity.</summary>
+        internal static void Run(Action a)
         {
             try
             {

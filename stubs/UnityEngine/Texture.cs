@@ -14,7 +14,7 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        internal Color[] pixels = new Color[0];
+        internal Color[] pixels;
 
         public int width { get; private set; }
         public int height { get; private set; }
@@ -183,9 +183,8 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { }
 
-        public Shader shader { get; }
         public Texture mainTexture { get; set; }
     }
 }
