@@ -121,18 +121,11 @@ public class FightLogic
     }
 
     /// <summary>
-    /// On a victory that unlocks a car skill, the unlock page's icon flies to the first locked skill.
+    /// A car skill unlocked by the victory flies to the first locked skill.
     /// </summary>
     private void End(bool isVictory)
     {
         EventManager.Instance.RemoveGameWorldListener(EventName.OnActorDie, OnActorDie);
-        if (isVictory && mission.unlock != null)
-        {
-            WindowManager.Instance.ShowWind("BattleEndWin", isVictory, win.GetFirstLockedSkill());
-        }
-        else
-        {
-            WindowManager.Instance.ShowWind("BattleEndWin", isVictory);
-        }
+        WindowManager.Instance.ShowWind("BattleEndWin", isVictory, win.GetFirstLockedSkill());
     }
 }

@@ -39,9 +39,8 @@ public class HookTimeComponents : Singleton<HookTimeComponents>
     /// </summary>
     public int GetHookTime()
     {
-        StartHook();
         double sec = (DateTime.Now - new DateTime(long.Parse(DataUtils.GetStringData("hookStart")))).TotalSeconds;
-        return (int)Math.Max(0, Math.Min(sec, MaxHookSeconds));
+        return (int)Math.Min(sec, MaxHookSeconds);
     }
 
     public List<ItemInfo> GetHookReward()
@@ -58,7 +57,7 @@ public class HookTimeComponents : Singleton<HookTimeComponents>
     }
 
     /// <summary>
-    /// Idle rows of the highest idle mission not above the current one: each full `time` seconds gives `num` of every id in `item`.
+    /// Idle rows of the highest idle mission reached: each full `time` seconds gives `num` of each `item`.
     /// </summary>
     List<ItemInfo> Reward(int seconds)
     {
@@ -71,14 +70,9 @@ public class HookTimeComponents : Singleton<HookTimeComponents>
             int num = seconds / row.time * row.num;
             foreach (int id in row.item)
             {
-                ItemInfo info = list.Find(i => i.id == id);
-                if (info == null && num > 0)
+                if (num > 0)
                 {
                     list.Add(new ItemInfo { id = id, num = num });
-                }
-                else if (info != null)
-                {
-                    info.num += num;
                 }
             }
         }
@@ -103,7 +97,7 @@ public class HookTimeComponents : Singleton<HookTimeComponents>
         {
             return;
         }
-        DataUtils.SaveData("hurryUsed", MaxHurryNum - HurryHookNum + 1);
+        DataUtils.SaveData("hurryUsed", DataUtils.GetIntData("hurryUsed") + 1);
         List<ItemInfo> list = Reward(MaxHurryHookTime * 3600);
         ItemComponent.Instance.AddItems(list);
         WindowManager.Instance.ShowWind("HurryAwardsWin", list);

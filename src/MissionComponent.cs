@@ -70,7 +70,7 @@ public class MissionComponent : Singleton<MissionComponent>
     {
         MissionConf[] all = MissionConfMgr.Instance.GetAllModel();
         int i = Array.FindIndex(all, m => m.id == curId) + offset;
-        return all[Math.Max(0, Math.Min(i, all.Length - 1))];
+        return all[Math.Min(i, all.Length - 1)];
     }
 
     public ChapterConf GetChapterData(int offset)

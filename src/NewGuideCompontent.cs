@@ -4,12 +4,9 @@ using FairyGUI;
 using ZeroFramework;
 
 /// <summary>
-/// The tutorial driver. Guide rows with childs are groups, run in table order; their childs are
-/// step rows. A step starts when a window in its attach list shows (or is already open when the
-/// step is reached) and ends when a window in its end list shows or hides (with no end list: on
-/// EndStep). A started step dispatches OnGuideStart with its id, toasts its prompt and plays its
-/// dialog; a dialogue chain ends by attaching a group. The group is saved; a restart resumes at
-/// its first step.
+/// The tutorial: guide rows with childs are groups (run in table order) of step rows. A step starts
+/// when an attach window is open and ends when an end window shows or hides (no end list: EndStep).
+/// The group is saved; a restart resumes at its first step.
 /// </summary>
 public class NewGuideCompontent : Singleton<NewGuideCompontent>
 {

@@ -14,9 +14,7 @@ public class PanelManager : Singleton<PanelManager>
     /// </summary>
     const string PlotKey = "firstGamePlot";
 
-    HashSet<string> packages = new HashSet<string>();
     string curPanel;
-    FightLogic fightLogic;
 
     public void GoToPanel(string panel, params object[] data)
     {
@@ -25,16 +23,16 @@ public class PanelManager : Singleton<PanelManager>
 
     public void GoToPanelWithWin(string panel, string win, params object[] winData)
     {
+        // AddPackage returns the package already added under that name.
         foreach (string pkg in commonPackages)
         {
-            AddPackage(pkg);
+            UIPackage.AddPackage(pkg);
         }
-        AddPackage(panel);
+        UIPackage.AddPackage(panel);
         WindowManager windows = Singleton<WindowManager>.Instance;
         windows.CloseAllWindows();
         if (curPanel == "Fight")
         {
-            fightLogic = null;
             Singleton<ActorManager>.Instance.ClearAllActor();
         }
         curPanel = panel;
@@ -58,8 +56,7 @@ public class PanelManager : Singleton<PanelManager>
             else if (panel == "Fight")
             {
                 windows.ShowWind(WinName.FightWin);
-                fightLogic = new FightLogic((List<HeroFightData>)winData[0]);
-                fightLogic.Start();
+                new FightLogic((List<HeroFightData>)winData[0]).Start();
             }
             else
             {
@@ -67,14 +64,6 @@ public class PanelManager : Singleton<PanelManager>
             }
         }
         Timers.inst.Add(0.1f, 1, OnPanelReady);
-    }
-
-    void AddPackage(string name)
-    {
-        if (packages.Add(name))
-        {
-            UIPackage.AddPackage(name);
-        }
     }
 
     void OnPanelReady(object param)

@@ -1,5 +1,4 @@
 using FairyGUI;
-using ZeroFramework;
 
 /// <summary>
 /// One shop row: num of an item for price of a currency item, at most limit buys a day.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ZeroFramework;
 
 /// <summary>
 /// The owner's skills (a hero's weapon skill, or the car skills) and their cooldowns, timed on the
@@ -33,10 +32,6 @@ public class SkillComponent : BaseDataComponent
     /// </summary>
     public bool PlaySkill(ActorBase target)
     {
-        if (skills == null)
-        {
-            return false;
-        }
         for (int i = 0; i < skills.Count; i++)
         {
             SkillConf conf = Singleton<SkillConfMgr>.Instance.GetModel(skills[i]);
@@ -60,12 +55,12 @@ public class SkillComponent : BaseDataComponent
     public bool PlayCarSkillById(int id)
     {
         SkillConf conf = Singleton<SkillConfMgr>.Instance.GetModel(id);
-        if (conf == null || GetCdById(id) > 0)
+        if (GetCdById(id) > 0)
         {
             return false;
         }
         BuffConf buff = Singleton<BuffConfMgr>.Instance.GetModel(conf.buffid);
-        ActorType side = buff != null && buff.effectID[0] == (int)SkillEffectType.Add ? ActorType.Hero : ActorType.Monster;
+        ActorType side = buff.effectID[0] == (int)SkillEffectType.Add ? ActorType.Hero : ActorType.Monster;
         List<ActorBase> targets = Singleton<ActorManager>.Instance.GetTargetsByType(side).FindAll(a => a.isAlive && !(a is BoxActor));
         if (targets.Count == 0)
         {

@@ -3,9 +3,8 @@ using FairyGUI;
 using ZeroFramework;
 
 /// <summary>
-/// Melts a weapon down (WinData: WeaponInfo, hero id): it is deleted and its WeaponsConf.Materials
-/// come back; an "any ore" metal (0) gives 10004, the ore GetBluePrintProDes counts for it. The
-/// arsenal it came from closes.
+/// Melts a weapon down (WinData: WeaponInfo, hero id): its Materials come back, "any ore" (0) as
+/// 10004, and the arsenal closes.
 /// </summary>
 public class SmeltWin : WindowBase
 {

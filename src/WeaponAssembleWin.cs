@@ -1,13 +1,11 @@
-using System;
 using System.Collections.Generic;
 using FairyGUI;
 using UnityEngine;
 using ZeroFramework;
 
 /// <summary>
-/// Last forge step (WinData[0] = WeaponCreateInfo): a tap on each part of list_Parts places it on
-/// the weapon (list_Top). With all placed the weapon is made, snapshotted, added, and the player
-/// goes back to Main.
+/// Last forge step (WinData[0] = WeaponCreateInfo): each tapped part goes onto the weapon; with all
+/// placed the weapon is made, snapshotted and added, and Main follows.
 /// </summary>
 public class WeaponAssembleWin : WindowBase
 {
@@ -87,24 +85,23 @@ public class WeaponAssembleWin : WindowBase
     }
 
     /// <summary>
-    /// The ore's bonus (atk, durability) scaled by f from global 27 to 28 as the score goes 0..1,
-    /// times the weapon's attackup / basicsup (the range GetBluePrintProDes shows). The score is
-    /// step1 times the placing percent: taps place exactly, so the first of GetAsbPerscent.
+    /// Stats in the range GetBluePrintProDes shows, f going from global 27 to 28 with the score
+    /// (step1 times the exact-placing percent).
     /// </summary>
     void MakeWeapon()
     {
         listParts.touchable = false;
         WeaponsConf conf = createInfo.weaponsConf;
         GlobalConfMgr global = GlobalConfMgr.Instance;
-        int[] add = global.GetCailiaoAdd(createInfo.itemId) ?? new int[2];
+        int[] add = global.GetCailiaoAdd(createInfo.itemId);
         float min = float.Parse(global.GetModel(27).param);
         float max = float.Parse(global.GetModel(28).param);
-        float f = min + (max - min) * Math.Clamp(createInfo.step1 * global.GetAsbPerscent()[0], 0f, 1f);
+        float f = min + (max - min) * createInfo.step1 * global.GetAsbPerscent()[0];
         WeaponInfo info = new WeaponInfo
         {
             templateId = conf.id,
-            atk = Math.Max(1, Mathf.FloorToInt(conf.attackup * add[0] * f)),
-            maxDurability = Math.Max(1, Mathf.FloorToInt(conf.basicsup * add[1] * f)),
+            atk = Mathf.FloorToInt(conf.attackup * add[0] * f),
+            maxDurability = Mathf.FloorToInt(conf.basicsup * add[1] * f),
         };
         info.curDurability = info.maxDurability;
         // The blueprint's special parts are spent here (BluePrintItem only checked them).

@@ -32,7 +32,7 @@ public class WeaponComponent : Singleton<WeaponComponent>
         get { return weapons; }
         set
         {
-            weapons = value ?? new List<WeaponInfo>();
+            weapons = value;
             DataUtils.SaveData("weapons", weapons);
         }
     }
@@ -71,7 +71,7 @@ public class WeaponComponent : Singleton<WeaponComponent>
     public void GetBluePrintProDes(int weaponConfId, out string atkMin, out string atkMax, out string durMin, out string durMax)
     {
         WeaponsConf conf = WeaponsConfMgr.Instance.GetModel(weaponConfId);
-        int[] add = GlobalConfMgr.Instance.GetCailiaoAdd(conf.metal[0] == 0 ? 10004 : conf.metal[0]) ?? new int[2];
+        int[] add = GlobalConfMgr.Instance.GetCailiaoAdd(conf.metal[0] == 0 ? 10004 : conf.metal[0]);
         float min = float.Parse(GlobalConfMgr.Instance.GetModel(27).param);
         float max = float.Parse(GlobalConfMgr.Instance.GetModel(28).param);
         atkMin = Mathf.FloorToInt(conf.attackup * add[0] * min).ToString();
@@ -102,7 +102,7 @@ public class WeaponComponent : Singleton<WeaponComponent>
     /// </summary>
     public void ChangeWeapon(WeaponInfo info)
     {
-        int i = info == null ? -1 : weapons.FindIndex(w => w.id == info.id);
+        int i = weapons.FindIndex(w => w.id == info.id);
         if (i >= 0)
         {
             weapons[i] = info;

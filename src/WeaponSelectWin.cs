@@ -3,8 +3,7 @@ using FairyGUI;
 using ZeroFramework;
 
 /// <summary>
-/// Picks what to forge: the molds (MoldItem) and blueprints (BluePrintItem, whose detail panel is
-/// this window's content) of WinData[0], a WeaponType. A choice arrives as OnSelectdModel and opens
+/// The molds and blueprints of WinData[0] (a WeaponType); a choice (OnSelectdModel) opens
 /// WeaponSmeltingWin with its WeaponsConf.
 /// </summary>
 public class WeaponSelectWin : WindowBase

@@ -9,12 +9,9 @@ namespace ZeroFramework
     }
 
     /// <summary>
-    /// What every TableManager&lt;T,S&gt; offers without its row type.
+    /// The non-generic side of TableManager&lt;T,S&gt;; nothing uses it by this type.
     /// </summary>
     public interface TableManager
     {
-        string TableName();
-
-        object TableData { get; }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using LitJson;
@@ -43,8 +42,6 @@ namespace ZeroFramework
 
         static object Convert(JsonData v, Type t)
         {
-            if (v == null)
-                return null;
             if (t == typeof(string))
                 return v.IsString ? (string)v : v.ToString();
             if (t == typeof(int))
