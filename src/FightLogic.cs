@@ -106,12 +106,7 @@ public class FightLogic
     /// </summary>
     private void Drop(ActorBase monster)
     {
-        int drop = Singleton<MonsterConfMgr>.Instance.GetModel(monster.TemplateId).drop;
-        if (drop == 0)
-        {
-            return;
-        }
-        ItemInfo item = FightHelper.DropResult(drop);
+        ItemInfo item = FightHelper.DropResult(Singleton<MonsterConfMgr>.Instance.GetModel(monster.TemplateId).drop);
         Singleton<ItemComponent>.Instance.AddItem(item.id, item.num);
         GLoader loader = new GLoader();
         UiUtils.SetGLoaderUrl(loader, Singleton<ItemConfMgr>.Instance.GetModel(item.id).icon);

@@ -18,11 +18,7 @@ public class MonsterActor : ActorBase
         MonsterConf monsterConf = Singleton<MonsterConfMgr>.Instance.GetModel(templateId);
         modelConf = Singleton<ModelConfMgr>.Instance.GetModel(monsterConf.model);
         enemyType = ActorType.Hero;
-        curElement = new List<ElementType>();
-        for (int i = 0; monsterConf.element != null && i < monsterConf.element.Length; i++)
-        {
-            curElement.Add((ElementType)monsterConf.element[i]);
-        }
+        curElement = new List<ElementType>(monsterConf.element);
         baseAtk = monsterConf.atk;
         hp = monsterConf.hp;
         LoadModel();
@@ -87,7 +83,7 @@ public class MonsterActor : ActorBase
 
     public override bool HasElement(ElementType elementType)
     {
-        return curElement != null && curElement.Contains(elementType);
+        return curElement.Contains(elementType);
     }
 
     public override void OnDie()

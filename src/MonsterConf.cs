@@ -1,14 +1,14 @@
 using ZeroFramework;
 
 /// <summary>
-/// Row of the monster table: its model, elements (ElementType numbers), attack, hp and drop id.
+/// Row of the monster table: its model, elements, attack, hp and drop id.
 /// </summary>
 public class MonsterConf : ITableModel
 {
     public int id;
     public int name;
     public int model;
-    public int[] element;
+    public ElementType[] element;
     public int atk;
     public int hp;
     public int drop;

@@ -2,8 +2,7 @@ using FairyGUI;
 using ZeroFramework;
 
 /// <summary>
-/// Shop tab page: one ShopCell per row of the shops table. MainBtnWin shows and hides it (WinData[0]
-/// is false), so it has no close button.
+/// Shop tab page: one ShopCell per row of the shops table; MainBtnWin shows and hides it.
 /// </summary>
 public class ShopWin : WindowBase
 {

@@ -43,7 +43,7 @@ namespace ZeroFramework
         static object Convert(JsonData v, Type t)
         {
             if (t == typeof(string))
-                return v.IsString ? (string)v : v.ToString();
+                return (string)v;
             if (t == typeof(int))
                 return (int)Number(v);
             if (t == typeof(float))
@@ -77,7 +77,6 @@ namespace ZeroFramework
         static double Number(JsonData v)
         {
             if (v.IsInt) return (int)v;
-            if (v.IsLong) return (long)v;
             if (v.IsDouble) return (double)v;
             return double.Parse(v.ToString(), CultureInfo.InvariantCulture);
         }
