@@ -24,7 +24,7 @@ public class NewGuideCompontent : Singleton<NewGuideCompontent>
     {
         base.Init();
         groups = Singleton<GuideConfMgr>.Instance.GetAllModel(c => c.childs != null && c.childs.Count > 0);
-        SetGroup(DataUtils.GetIntData(GroupKey, groups.Count > 0 ? groups[0].id : -1));
+        SetGroup(DataUtils.GetIntData(GroupKey, groups[0].id));
     }
 
     GuideConf Cur
