@@ -54,10 +54,6 @@ public class MissionConf : ITableModel
     private static List<ItemInfo> ToItems(Dictionary<int, List<int>> dic)
     {
         List<ItemInfo> items = new List<ItemInfo>();
-        if (dic == null)
-        {
-            return items;
-        }
         for (int i = 0; i < dic.Count; i++)
         {
             items.Add(new ItemInfo { id = dic[i][0], num = dic[i][1] });

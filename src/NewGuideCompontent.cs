@@ -23,7 +23,7 @@ public class NewGuideCompontent : Singleton<NewGuideCompontent>
     public override void Init()
     {
         base.Init();
-        groups = Singleton<GuideConfMgr>.Instance.GetAllModel(c => c.childs != null && c.childs.Count > 0);
+        groups = Singleton<GuideConfMgr>.Instance.GetAllModel(c => c.childs != null);
         SetGroup(DataUtils.GetIntData(GroupKey, groups[0].id));
     }
 
@@ -122,7 +122,7 @@ public class NewGuideCompontent : Singleton<NewGuideCompontent>
     void TryAttach()
     {
         GuideConf conf = Cur;
-        if (conf != null && conf.attach != null && Array.Exists(conf.attach, Singleton<WindowManager>.Instance.IsOpenWindow))
+        if (conf != null && Array.Exists(conf.attach, Singleton<WindowManager>.Instance.IsOpenWindow))
         {
             Start();
         }

@@ -49,7 +49,7 @@ public class PlayerDataComponent : Singleton<PlayerDataComponent>
     /// </summary>
     public string GetCarSkillUnLockMission(int skillId)
     {
-        MissionConf conf = Array.Find(MissionConfMgr.Instance.GetAllModel(), m => m.unlock != null && m.unlock.ContainsKey(1) && m.unlock[1].Contains(skillId));
+        MissionConf conf = Array.Find(MissionConfMgr.Instance.GetAllModel(), m => m.unlock != null && m.unlock[1].Contains(skillId));
         return conf == null ? "" : MissionComponent.Instance.MissionName(conf);
     }
 
