@@ -3,6 +3,5 @@
 /// </summary>
 public class DailyBox
 {
-    public int id;
     public bool isOpened;
 }

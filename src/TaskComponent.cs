@@ -147,7 +147,7 @@ public class TaskComponent : Singleton<TaskComponent>
     {
         while (boxInfos.Count <= boxIndex)
         {
-            boxInfos.Add(new DailyBox { id = BoxDatas[boxInfos.Count][1] });
+            boxInfos.Add(new DailyBox());
         }
     }
 
