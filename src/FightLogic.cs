@@ -106,12 +106,7 @@ public class FightLogic
     /// </summary>
     private void Drop(ActorBase monster)
     {
-        int drop = Singleton<MonsterConfMgr>.Instance.GetModel(monster.TemplateId).drop;
-        if (drop == 0)
-        {
-            return;
-        }
-        ItemInfo item = FightHelper.DropResult(drop);
+        ItemInfo item = FightHelper.DropResult(Singleton<MonsterConfMgr>.Instance.GetModel(monster.TemplateId).drop);
         Singleton<ItemComponent>.Instance.AddItem(item.id, item.num);
         GLoader loader = new GLoader();
         UiUtils.SetGLoaderUrl(loader, Singleton<ItemConfMgr>.Instance.GetModel(item.id).icon);
@@ -121,18 +116,11 @@ public class FightLogic
     }
 
     /// <summary>
-    /// On a victory that unlocks a car skill, the unlock page's icon flies to the first locked skill.
+    /// A car skill unlocked by the victory flies to the first locked skill.
     /// </summary>
     private void End(bool isVictory)
     {
         EventManager.Instance.RemoveGameWorldListener(EventName.OnActorDie, OnActorDie);
-        if (isVictory && mission.unlock != null)
-        {
-            WindowManager.Instance.ShowWind("BattleEndWin", isVictory, win.GetFirstLockedSkill());
-        }
-        else
-        {
-            WindowManager.Instance.ShowWind("BattleEndWin", isVictory);
-        }
+        WindowManager.Instance.ShowWind("BattleEndWin", isVictory, win.GetFirstLockedSkill());
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using LitJson;
@@ -43,10 +42,8 @@ namespace ZeroFramework
 
         static object Convert(JsonData v, Type t)
         {
-            if (v == null)
-                return null;
             if (t == typeof(string))
-                return v.IsString ? (string)v : v.ToString();
+                return (string)v;
             if (t == typeof(int))
                 return (int)Number(v);
             if (t == typeof(float))
@@ -80,7 +77,6 @@ namespace ZeroFramework
         static double Number(JsonData v)
         {
             if (v.IsInt) return (int)v;
-            if (v.IsLong) return (long)v;
             if (v.IsDouble) return (double)v;
             return double.Parse(v.ToString(), CultureInfo.InvariantCulture);
         }
