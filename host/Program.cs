@@ -87,7 +87,7 @@ public static class Program
         if (cmd == "screen")
         {
             foreach (GObject o in GRoot.inst.GetChildren())
-                if (o.visible)
+                if (o.displayed)
                     Print(o, 0, null, output);
             return;
         }
@@ -144,7 +144,7 @@ public static class Program
     static bool Touchable(GObject o)
     {
         for (; o != null; o = o.parent)
-            if (!o.touchable || !o.visible)
+            if (!o.touchable || !o.displayed)
                 return false;
         return true;
     }
@@ -222,7 +222,7 @@ public static class Program
                 if (child != w?.contentPane)
                     children.Add(child);
         for (int i = 0; i < children.Count; i++)
-            if (children[i].visible)
+            if (children[i].displayed)
                 Print(children[i], depth + 1, o is GList ? i.ToString() : null, output);
     }
 

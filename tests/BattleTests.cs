@@ -101,6 +101,7 @@ public class BattleTests
             Fight(90003);
             string screen = TestGame.Play("wait 30\nscreen");
             Assert.Contains("txt_FinishLevel GTextField text=\"通关1-3\"", screen);
+            Assert.DoesNotContain("com_LosePage", screen);
             Assert.Contains("txt_Num GTextField text=\"150\"", screen);
             Assert.Equal(ore + 10, Items(10006));
             Assert.Equal(90004, MissionComponent.Instance.GetCurMissionId());
@@ -111,6 +112,8 @@ public class BattleTests
             screen = TestGame.Play("tap BattleEndWin/comUnlock/btn_Mask\nscreen");
             Assert.Contains("url=ui://Resources/skill_200091", screen);
             Assert.Contains("txt_SkillDes GTextField text=\"烈焰炮：轰击全部敌人并使其燃烧\"", screen);
+            Assert.DoesNotContain("缠藤枪", screen);
+            Assert.DoesNotContain("com_VictoryPage", screen);
             screen = TestGame.Play("tap BattleEndWin/comUnlock/btn_Mask\nwait 3\nscreen");
             Assert.Contains("window MainWin", screen);
             Assert.DoesNotContain("window BattleEndWin", screen);
@@ -133,6 +136,8 @@ public class BattleTests
             Fight(90003, 1, 2);
             string screen = TestGame.Play("wait 12\nscreen");
             Assert.Contains("window BattleEndWin c1=1", screen);
+            Assert.Contains("com_LosePage", screen);
+            Assert.DoesNotContain("com_VictoryPage", screen);
             screen = TestGame.Play("tap BattleEndWin/com_LosePage/btn_ChallengeAgain\nwait 1\nscreen");
             Assert.Contains("window MainWin", screen);
             Assert.Empty(WeaponComponent.Instance.WeaponInfos);

@@ -125,7 +125,7 @@ public class ForgeTests
             Assert.Contains("txt_Name GTextField text=\"铁剑\"", s);
             s = TestGame.Play("tap WeaponSelectWin/list_Mold/0\nwait 0.5\ntap WeaponSmeltingWin/cailiaoList/list_Cailiao/0\nwait 0.3\nscreen");
             Assert.Contains("txt_NeenedNum GTextField text=\"X10\"", s);
-            Assert.Contains("txt_AdToAdd GTextField\n", s);
+            Assert.DoesNotContain("txt_AdToAdd", s);
             s = TestGame.Play("tap MaterialSureWin/btn_UseMaterial\nwait 0.3\nscreen");
             Assert.Contains("window WeaponSmeltingWin c1=2", s);
             Assert.Contains("n0 GLoader url=ui://Resources/item_10004", s);
@@ -170,7 +170,7 @@ public class ForgeTests
             TestGame.Veteran();
             TestGame.Play("tap LoginWin/btn_Login\nwait 3");
             string s = StartForge(30001, 3) + TestGame.Play("screen");
-            Assert.Contains("text=\"通关1-4后解锁\"", s);
+            Assert.Contains("text=\"到达1-4后解锁\"", s);
             Assert.DoesNotContain("window MaterialSureWin", s);
         });
     }
@@ -237,7 +237,7 @@ public class ForgeTests
         {
             TestGame.Veteran();
             string s = TestGame.Play("tap LoginWin/btn_Login\nwait 3\ntap MainWin/btn_Handbook\nscreen");
-            Assert.Contains("text=\"还没有武器，先去打造吧\"", s);
+            Assert.Contains("text=\"还没有打造过图纸武器，先去打造吧\"", s);
             Assert.DoesNotContain("window BookWin", s);
             WeaponComponent.Instance.AddWeapon(new WeaponInfo { id = "b", templateId = 30046, index = -1, atk = 1, curDurability = 1, maxDurability = 1 });
             s = TestGame.Play("wait 2.5\ntap MainWin/btn_Handbook\nscreen");
@@ -337,7 +337,7 @@ public class ForgeTests
             Assert.Contains("txt_AdToAdd GTextField text=\"观看广告获得10个铜矿石\"", s);
             s = TestGame.Play("tap MaterialSureWin/btnClose1\nscreen");
             Assert.Contains("window WeaponSmeltingWin c1=1", s);
-            s = TestGame.Play("tap WeaponSmeltingWin/cailiaoList/list_Cailiao/1\ntap MaterialSureWin/btn_CanWatch\nwait 3\nscreen");
+            s = TestGame.Play("tap WeaponSmeltingWin/cailiaoList/list_Cailiao/1\ntap MaterialSureWin/btn_UseMaterial\ntap MaterialSureWin/btn_CanWatch\nwait 3\nscreen");
             Assert.Contains("window WeaponSmeltingWin c1=2", s);
             Assert.DoesNotContain("window MaterialSureWin", s);
             Assert.Equal(10005, CreateInfo().itemId);

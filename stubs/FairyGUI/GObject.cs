@@ -16,7 +16,8 @@ namespace FairyGUI
         DisplayObject _displayObject;
         List<GObject> _sizeFollowers;
         TimerCallback _gearStop;
-        internal string gear;
+        internal string gear, displayController;
+        internal int[] displayPages;
         internal float gearDuration;
         internal bool isDisposed;
 
@@ -69,6 +70,10 @@ namespace FairyGUI
         public float alpha { get; set; } = 1;
 
         public bool visible { get; set; } = true;
+
+        /// <summary>Visible, and, when the view binds it to pages of a controller of its parent, on one of them.</summary>
+        public bool displayed => visible && (displayPages == null || parent?.GetController(displayController) is not Controller c
+            || System.Array.IndexOf(displayPages, c.selectedIndex) >= 0);
 
         public bool touchable { get; set; } = true;
 
@@ -316,6 +321,12 @@ namespace FairyGUI
                 icon = A(e, "icon");
             gear = A(e, "gear") ?? gear;
             gearDuration = F(e, "gearDuration", gearDuration);
+            string[] display = A(e, "display")?.Split(':');
+            if (display != null)
+            {
+                displayController = display[0];
+                displayPages = System.Array.ConvertAll(display[1].Split(','), int.Parse);
+            }
         }
 
         internal static string A(XElement e, string attr)
