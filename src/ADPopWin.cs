@@ -131,6 +131,7 @@ public class ADPopWin : WindowBase
 
     private void CloseWin()
     {
+        Timers.inst.Remove(BtnTimer);
         DestroyLoad();
         Hide();
     }

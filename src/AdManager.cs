@@ -40,8 +40,8 @@ public class AdManager : SingletonMono<AdManager>
     }
     private void OnCloseReward()
     {
-        onRewardClick?.Invoke();
-        onRewardClick = null;
+        onRewardClose?.Invoke();
+        onRewardClose = null;
     }
 
     private void OnSkipReward()

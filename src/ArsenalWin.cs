@@ -137,14 +137,20 @@ public class ArsenalWin : WindowBase
             }
         }
 
-        // Defaults to the first weapon, then moves to the first one whose index is not -1
-        // (equipped on some hero). With no weapons of this type the list is empty and
-        // UpdateDataWin reads curInfos[0] out of range.
+        // With no weapon of this type the only useful destination is the forge, as from the main
+        // city's bubble.
+        if (curInfos.Count == 0)
+        {
+            OnBtnForgeClick();
+            return;
+        }
+
+        // Defaults to the first weapon, then moves to the one equipped on this hero.
         listWeaponBtns.numItems = curInfos.Count;
         listWeaponBtns.selectedIndex = 0;
         for (int j = 0; j < curInfos.Count; j++)
         {
-            if (curInfos[j].index != -1)
+            if (curInfos[j].index == curHeroIndex)
             {
                 listWeaponBtns.selectedIndex = j;
                 break;
@@ -305,7 +311,7 @@ public class ArsenalWin : WindowBase
             }
         }
 
-        // Hides every mark, then shows it only on the first equipped weapon in list order.
+        // Hides every mark, then shows it only on the weapon equipped on this hero.
         for (int i = 0; i < listWeaponBtns.numChildren; i++)
         {
             GObject chid = listWeaponBtns.GetChildAt(i);
@@ -314,7 +320,7 @@ public class ArsenalWin : WindowBase
 
         for (int i = 0; i < curInfos.Count; i++)
         {
-            if (curInfos[i].index != -1)
+            if (curInfos[i].index == curHeroIndex)
             {
                 GObject chid = listWeaponBtns.GetChildAt(i);
                 chid.asCom.GetChild("equipedMark").visible = true;

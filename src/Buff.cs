@@ -60,17 +60,21 @@ public class Buff
 
     private void OnEnd()    //结束state 
     {
+        // Only a dot or limit that this buff set, and that took hold, is lifted; another buff's
+        // freeze or burn stays.
+        SkillEffectType effectType = isPlaying ? (SkillEffectType)buffConf.effectID[0] : SkillEffectType.None;
         isPlaying = false;
         // active marks the buff as used up, so TriggerHurt and TriggerEffect stop applying it.
         active = true;
         owner.effectComponent.Remove(effectId);
-        owner.LimitType = LimitType.None;
-        owner.DotType = DotType.None;
+        if (effectType == SkillEffectType.Limit)
+            owner.LimitType = LimitType.None;
+        if (effectType == SkillEffectType.Dot)
+            owner.DotType = DotType.None;
     }
     public void OnRemove()
     {
-        // endTime is 0 for a buff that never started, which also resets the owner's limit and dot
-        // state.
+        // endTime is 0 for a buff that never started; it is marked used up too.
         if (isPlaying || endTime == 0)
         {
             OnEnd();

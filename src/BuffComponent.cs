@@ -45,9 +45,9 @@ public class BuffComponent : BaseDataComponent
         int hurt = 0;
         foreach (Buff b in buffs.Values)
         {
-            // Each buff overwrites doubleHurt, so the value returned comes from the last buff
-            // enumerated.
-            hurt += b.TriggerHurt( target, out doubleHurt);
+            // Every buff counts the hit and the strongest result sets it. Each buff overwrites
+            // doubleHurt, so the value returned comes from the last buff enumerated.
+            hurt = System.Math.Max(hurt, b.TriggerHurt( target, out doubleHurt));
         }
         // A total of zero, including when there are no buffs, falls back to the owner's baseAtk.
         if (hurt == 0)

@@ -94,12 +94,11 @@ public class CarSkillCell : ListCell
             });
             cdbar.visible = true;
             cdbar.value = maxCd;
-            // The duration is truncated to whole seconds, so 1.5 s tweens over 1 s while the label
-            // first shows 1.5.
+            // The bar runs down over the whole cooldown, e.g. 1.5 s, while the label first shows 1.5.
             curCd = (int) maxCd;
             txtCd.text = maxCd.ToString();
             KillTweener();
-            cdTweener = cdbar.TweenValue(0, curCd);
+            cdTweener = cdbar.TweenValue(0, maxCd);
             cdTweener.OnUpdate(UpdateCD);
         }
         // The guide step ends even when the skill failed to play or was on cooldown.

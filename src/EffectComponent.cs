@@ -149,10 +149,9 @@ public class EffectComponent : BaseDataComponent
         base.OnDie();
         foreach (var e in effects)
         {
-            // Only effects without an expiry entry are disposed here; both maps are emptied
-            // afterwards.
-            if (!particleTime.ContainsKey(e.Key))
-                e.Value.asLoader3D.Dispose();
+            // Timed effects go too, since both maps are emptied afterwards and Update no longer
+            // removes them.
+            e.Value.asLoader3D.Dispose();
         }
         effects.Clear();
         particleTime.Clear();

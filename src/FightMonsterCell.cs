@@ -48,11 +48,17 @@ public class FightMonsterCell : ListCell
                 monster.SetSelectedIndex(1);
             }
         }
-        // The last marker hides its connector dots because no wave follows it.
+        // The last marker hides its connector dots because no wave follows it; a reused cell
+        // shows them again.
         if (batch == totalBatch - 1)
         {
             point1.visible = false;
             point2.visible = false;
+        }
+        else
+        {
+            point1.visible = true;
+            point2.visible = true;
         }
     }
 

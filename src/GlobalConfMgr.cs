@@ -110,9 +110,8 @@ public class GlobalConfMgr : TableManager<GlobalConf, GlobalConfMgr>
     }
     public int[] GetCailiaoAdd(int itemId)
     {
-        // Rows sit at 300000 plus the item id; GetModel's result is used without a null check,
-        // unlike the colour lookup.
-        string param = GetModel(300000+itemId).param;
+        // Rows sit at 300000 plus the item id; an item without a row has no bonus either.
+        string param = GetModel(300000+itemId)?.param;
         if (!string.IsNullOrEmpty(param))
         {
             var data = param.Split(',');
@@ -123,7 +122,8 @@ public class GlobalConfMgr : TableManager<GlobalConf, GlobalConfMgr>
             }
             return result;
         }
-        // Null, not an empty array, when the param is empty, so callers must check for null.
+        // Null, not an empty array, when the row or its param is missing, so callers must check for
+        // null.
         return null;
     }
 

@@ -521,10 +521,11 @@ public class GuideComponent : Singleton<GuideComponent>
           // The cut-out goes back to a 256x256 ellipse, so the next step starts from a known shape
           // before its own rectangle is drawn.
           mask.DrawEllipse(256, 256, Color.white);
-          if (id == 17 || id == 18 || id == 19 || id == 36 || id == 37 || id == 38 || id == 54 || id == 55 || id == 56)
+          if (id == 17 || id == 18 || id == 19 || id == 34 || id == 36 || id == 37 || id == 38 || id == 54 || id == 55 || id == 56 || id == 65)
           {
-               // The part steps dispose the pointer because its endless move loop would otherwise
-               // keep tweening it; ExecuteGuide creates a new one next time.
+               // The part steps, bow 34 and shield 65 included, dispose the pointer because its
+               // animation would otherwise keep moving it, and their shadow, so that the next step
+               // lays out its own; ExecuteGuide creates a new pointer next time.
                mask.visible = false;
                if (pointer != null)
                {

@@ -193,22 +193,22 @@ public class HeroActor : ActorBase
     }
 
     /// <summary>
-    /// Fired arrows are pooled; the spawn point is taken from the "wuqi03" bone only when a new
-    /// arrow image is made and is reused for pooled ones.
+    /// Fired arrows are pooled; the spawn point is taken from the "wuqi03" bone for every arrow,
+    /// new or pooled, since a pooled one may have been made by another hero or at another spot.
     /// </summary>
     protected virtual void PlayBowRod(object data)
     {
         Vector2 target = (Vector2)data;
         GObject bowRod = Singleton<PoolManager>.Instance.Get(GetBowRodName());
+        Vector3 bornPos = model.spineAnimation.skeleton.FindBone("wuqi03").GetWorldPosition(model.spineAnimation.transform);
+        // Spine world space is y-up and the stage is y-down, so the y axis is flipped before
+        // converting to GRoot local space.
+        bornPos = Stage.inst.WorldToLocal(bornPos, new Vector3(1f, -1f, 0));
+        bornPos = GRoot.inst.GlobalToLocal(bornPos);
+        BowRodBornPos = bornPos;
 
         if (bowRod == null)
         {
-            Vector3 bornPos = model.spineAnimation.skeleton.FindBone("wuqi03").GetWorldPosition(model.spineAnimation.transform);
-            // Spine world space is y-up and the stage is y-down, so the y axis is flipped before
-            // converting to GRoot local space.
-            bornPos = Stage.inst.WorldToLocal(bornPos, new Vector3(1f, -1f, 0));
-            bornPos = GRoot.inst.GlobalToLocal(bornPos);
-
             var image = new GImage();
             image.SetPivot(0.5f,1f,true,true);
             image.rotation = 90;
@@ -217,7 +217,6 @@ public class HeroActor : ActorBase
 
             bowRod = image;
             bowRod.position = bornPos;
-            BowRodBornPos = bornPos;
         }
         else
         {

@@ -101,7 +101,7 @@ public class HurryHookWin : WindowBase
             UiUtils.Bubble(1007);
             //弹窗提示
         }
-        else if (num == 3)
+        else if (num == Singleton<HookTimeComponents>.Instance.MaxHurryNum)
         {
             var ad = Singleton<WindowManager>.Instance.ShowWind("ADPopWin", 1012, 0, 0, 0) as ADPopWin;
             ad.action = Singleton<HookTimeComponents>.Instance.GetHurryHookReward;

@@ -642,7 +642,7 @@ public class MainWin : WindowBase
         // Stop any flashing left over from the previous state before the icon is recomputed.
         if (roleState.GetTransitionAt(0).playing)
         {
-            roleState.GetTransitionAt(0).Dispose();
+            roleState.GetTransitionAt(0).Stop();
         }
 
         // Reset the tint, since the state icon is recomputed from scratch here.

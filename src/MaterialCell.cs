@@ -114,9 +114,8 @@ public class MaterialCell : ListCell
             int chapterId = 0;
             for (int i = 0; i < chapterConf.Length; i++)
             {
-                // The upper bound includes name_des + mission_num, one past a range of mission_num
-                // stages, so a boundary id matches the first chapter checked.
-                if (curId >= chapterConf[i].name_des && curId <= chapterConf[i].name_des + chapterConf[i].mission_num)
+                // A chapter holds mission_num stages from name_des on.
+                if (curId >= chapterConf[i].name_des && curId < chapterConf[i].name_des + chapterConf[i].mission_num)
                 {
                     chapterId = chapterConf[i].id;
                     int index = curId - chapterConf[i].name_des + 1;

@@ -150,6 +150,7 @@ public class MaterialSureWin : WindowBase
         else
         {
             ctrAd.SetSelectedIndex(1);
+            txtNeenedNum.text = "X" + lackNum.ToString();
         }
     }
 

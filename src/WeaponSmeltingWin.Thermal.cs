@@ -56,7 +56,9 @@ public partial class WeaponSmeltingWin
 		private void EndAddSpeed()
 		{
 				// Releasing the button does not drop the speed at once. The same timer runs with a
-				// negative step until speed returns to 1.
+				// negative step until speed returns to 1. Once the dial has stopped there is
+				// nothing left to slow down.
+				if (thermalTweener == null) return;
 				Timers.inst.Add(hastenHold, -1, ChangeSpeed, -hastenSingleSpeed);
 		}
 

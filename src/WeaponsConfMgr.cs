@@ -82,9 +82,10 @@ public class WeaponsConfMgr : TableManager<WeaponsConf, WeaponsConfMgr>
             if (confs[0].id == 30040)
                 return;
             if (confs[i].id == 30040) {
-                var temp = confs[0];
-                confs[0] = confs[i];
-                confs[i] = temp;
+                // Moved, not swapped, so the rows before it keep their id order.
+                var temp = confs[i];
+                confs.RemoveAt(i);
+                confs.Insert(0, temp);
             }
         }
 

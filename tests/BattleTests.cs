@@ -244,6 +244,11 @@ public class BattleTests
             Assert.Equal(20, FightHelper.NormalAttckResult(hammer, monster, out power));
             // Fire restrains Gold, but heroes take no element bonus.
             Assert.Equal(10, FightHelper.NormalAttckResult(monster, sword, out power));
+            // Of two buffs taking hold on one hit the stronger sets it; once spent, the base atk.
+            sword.buffComponent.AddBuff(2006, sword);
+            sword.buffComponent.AddBuff(2005, sword);
+            Assert.Equal(60, FightHelper.NormalAttckResult(sword, monster, out power));
+            Assert.Equal(20, FightHelper.NormalAttckResult(sword, monster, out power));
         });
     }
 
@@ -319,6 +324,12 @@ public class BattleTests
             monster.DotType = DotType.Burn;
             monster.buffComponent.TriggerEffect(hero);
             Assert.Equal(LimitType.Bind, monster.LimitType);
+            // A shield that ends at once leaves the freeze another buff holds.
+            hero.buffComponent.AddBuff(1005, monster);
+            hero.buffComponent.TriggerEffect(monster);
+            hero.buffComponent.AddBuff(2005, monster);
+            hero.buffComponent.TriggerEffect(monster);
+            Assert.Equal(LimitType.Freeze, hero.LimitType);
         });
     }
 

@@ -297,6 +297,23 @@ public class ForgeTests
             float r2 = dial.rotation;
             TestGame.Play("wait 1");
             Assert.Equal(36f, dial.rotation - r2, 2f);
+
+            // Held until the dial has turned, the button's release (FairyGUI hands the touch end to
+            // the button that took the touch) changes nothing.
+            TextWriter stderr = System.Console.Error;
+            StringWriter log = new StringWriter();
+            System.Console.SetError(log);
+            try
+            {
+                TestGame.Play("press WeaponSmeltingWin/btn_Hasten\nwait 8");
+                Stage.inst.Touch(Pane("WeaponSmeltingWin").GetChild("btn_Hasten"), false);
+                TestGame.Play("wait 2");
+            }
+            finally
+            {
+                System.Console.SetError(stderr);
+            }
+            Assert.DoesNotContain("Error", log.ToString());
         });
     }
 

@@ -138,6 +138,9 @@ public class SideTests
             Assert.True(TaskComponent.Instance.BoxInfos[0].isOpened);
             Assert.Equal(500 + 200 + 200, Num(10001));
             Assert.Equal(100 + 10 + 10, Num(10002));
+            // An opened box grants nothing more.
+            TestGame.Play("tap TaskWin/list_Box/0/btn_Box");
+            Assert.Equal(900, Num(10001));
             Assert.Equal(2, TaskComponent.Instance.MainTasks[0].id);
 
             screen = TestGame.Play("tap TaskWin/btn_Close\nscreen");
