@@ -49,7 +49,7 @@ public class BuffComponent : BaseDataComponent
             // doubleHurt, so the value returned comes from the last buff enumerated.
             hurt = System.Math.Max(hurt, b.TriggerHurt( target, out doubleHurt));
         }
-        // A total of zero, including when there are no buffs, falls back to the owner's baseAtk.
+        // A result of zero, as when there are no buffs, falls back to the owner's baseAtk.
         if (hurt == 0)
             hurt = owner.baseAtk;
         return hurt;
