@@ -183,8 +183,8 @@ public class MainBtnWin : WindowBase
         var diaTween = GTween.To(start, num, 1);
         diaTween.OnUpdate(() =>
         {
-            var targetCoffee = Mathf.CeilToInt((float)diaTween.value.d);
-            txtDiamond.text = targetCoffee.ToString();
+            var shownDia = Mathf.CeilToInt((float)diaTween.value.d);
+            txtDiamond.text = shownDia.ToString();
             // Set on each update so the next change starts from the new total, even if this tween
             // is cut short.
             lastDiaNum = num;
@@ -194,11 +194,11 @@ public class MainBtnWin : WindowBase
     {
         int start = lastGoldNum;
         int num = Singleton<ItemComponent>.Instance.GetItemNumById(goldId);
-        var diaTween = GTween.To(start, num, 1);
-        diaTween.OnUpdate(() =>
+        var goldTween = GTween.To(start, num, 1);
+        goldTween.OnUpdate(() =>
         {
-            var targetCoffee = Mathf.CeilToInt((float)diaTween.value.d);
-            txtGold.text = targetCoffee.ToString();
+            var shownGold = Mathf.CeilToInt((float)goldTween.value.d);
+            txtGold.text = shownGold.ToString();
             lastGoldNum = num;
         });
     }
