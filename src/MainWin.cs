@@ -524,13 +524,13 @@ public class MainWin : WindowBase
         StopHornAni();
     }
 
-    private void LoadRoleState(GObject obj, float height, HeroConf heroconf, int index, int heroid)
+    private void LoadRoleState(GObject hero, float height, HeroConf heroconf, int index, int heroid)
     {
         GButton roleState = roleStates[index];
         contentPane.AddChild(roleState);
         roleState.SetPivot(0.5f, 1f, true);
-        float x = obj.position.x;
-        float y = obj.position.y - height * 0.85f;
+        float x = hero.position.x;
+        float y = hero.position.y - height * 0.85f;
         roleState.SetPosition(x, y, 0);
         roleState.SetScale(0, 0);
         roleState.TweenScale(Vector2.one, 0.35f);
@@ -650,7 +650,7 @@ public class MainWin : WindowBase
 
         if (weapon != null)
         {
-            var tempData = WeaponsConfMgr.Instance.GetModel(weapon.templateId);
+            var weaponConf = WeaponsConfMgr.Instance.GetModel(weapon.templateId);
 
             // A weapon counts as worn when its current durability is below half its maximum. For
             // example, with a maximum of 10, repair states start at 9 down to 0.
@@ -658,7 +658,7 @@ public class MainWin : WindowBase
             {
                 // The repair icon shows while the repair count is still under the first repair
                 // limit. After that the button only flashes.
-                if (weapon.repairNum < tempData.repair[0])
+                if (weapon.repairNum < weaponConf.repair[0])
                 {
                     urlIcon = "sprite_repair";
                 }
@@ -727,14 +727,14 @@ public class MainWin : WindowBase
         //判断当前主线关卡不能没有武器开始战斗
         var lineup = heroes.Count;
         var heroDatas = new List<HeroFightData>();
-        var mustUseGoldWeapon = false;
+        var usesRequiredWeapon = false;
         for (int i = 0; i < lineup; i++)
         {
             HeroConf heroconf = HeroConfMgr.Instance.GetModel(heroes[i]);
             List<WeaponInfo> weapons =
                 WeaponComponent.Instance.GetCompletedWeaponByWeaponType(heroconf.type);
 
-            HeroFightData tempData = new HeroFightData()
+            HeroFightData fightData = new HeroFightData()
             {
             };
 
@@ -742,57 +742,57 @@ public class MainWin : WindowBase
             {
                 if (weapons[j].index == i)
                 {
-                    tempData.heroId = heroconf.id;
-                    tempData.weapon = weapons[j];
+                    fightData.heroId = heroconf.id;
+                    fightData.weapon = weapons[j];
                     break;
                 }
             }
 
             // Every hero needs a completed weapon in its own slot. One gap shows warning 2001 and
             // cancels the battle.
-            if (tempData.weapon == null)
+            if (fightData.weapon == null)
             {
                 WindowManager.Instance.ShowWind("WarningWin", 2001);
                 return;
             }
-            heroDatas.Add(tempData);
+            heroDatas.Add(fightData);
             //简单处理，如果这关有条件，玩家使用的所有武器中至少有一个有这个条件属性就行
             if (curMission == 4)
             {
-                var data = WeaponsConfMgr.Instance.GetModel(tempData.weapon.templateId);
-                if (data.Attributes.Contains(ElementType.Gold) && data.type == WeaponType.Sword)
+                var weaponConf = WeaponsConfMgr.Instance.GetModel(fightData.weapon.templateId);
+                if (weaponConf.Attributes.Contains(ElementType.Gold) && weaponConf.type == WeaponType.Sword)
                 {
-                    mustUseGoldWeapon = true;
+                    usesRequiredWeapon = true;
                 }
             }
 
             if (curMission == 5)
             {
-                var data = WeaponsConfMgr.Instance.GetModel(tempData.weapon.templateId);
-                if (data.Attributes.Contains(ElementType.Gold) && data.type == WeaponType.Bow)
+                var weaponConf = WeaponsConfMgr.Instance.GetModel(fightData.weapon.templateId);
+                if (weaponConf.Attributes.Contains(ElementType.Gold) && weaponConf.type == WeaponType.Bow)
                 {
-                    mustUseGoldWeapon = true;
+                    usesRequiredWeapon = true;
                 }
             }
             if (curMission == 8)
             {
-                if (tempData.weapon.templateId == 30040)
+                if (fightData.weapon.templateId == 30040)
                 {
-                    mustUseGoldWeapon = true;
+                    usesRequiredWeapon = true;
                 }
             }
             if (curMission == 9)
             {
-                if (tempData.weapon.templateId == 30052)
+                if (fightData.weapon.templateId == 30052)
                 {
-                    mustUseGoldWeapon = true;
+                    usesRequiredWeapon = true;
                 }
             }
             if (curMission == 11)
             {
-                if (tempData.weapon.templateId == 30083)
+                if (fightData.weapon.templateId == 30083)
                 {
-                    mustUseGoldWeapon = true;
+                    usesRequiredWeapon = true;
                 }
             }
         }
@@ -800,45 +800,45 @@ public class MainWin : WindowBase
         //新手引导的关卡需要特殊使用武器时，飞框提示
         if (curMission == 4)
         {
-            if (!mustUseGoldWeapon)
+            if (!usesRequiredWeapon)
             {
-                BowerSaid(StringConfMgr.Instance.GetLanguage(2055), "0", "老牛");
+                ShowDialogue(StringConfMgr.Instance.GetLanguage(2055), "0", "老牛");
                 return;
             }
         }
 
         if (curMission == 5)
         {
-            if (!mustUseGoldWeapon)
+            if (!usesRequiredWeapon)
             {
-                BowerSaid(StringConfMgr.Instance.GetLanguage(2069), "0", "老牛");
+                ShowDialogue(StringConfMgr.Instance.GetLanguage(2069), "0", "老牛");
                 return;
             }
         }
 
         if (curMission == 8)
         {
-            if (!mustUseGoldWeapon)
+            if (!usesRequiredWeapon)
             {
-                BowerSaid(StringConfMgr.Instance.GetLanguage(2070), "1", "孟飞翔");
+                ShowDialogue(StringConfMgr.Instance.GetLanguage(2070), "1", "孟飞翔");
                 return;
             }
         }
 
         if (curMission == 9)
         {
-            if (!mustUseGoldWeapon)
+            if (!usesRequiredWeapon)
             {
-                BowerSaid(StringConfMgr.Instance.GetLanguage(2071), "2", "夏比特");
+                ShowDialogue(StringConfMgr.Instance.GetLanguage(2071), "2", "夏比特");
                 return;
             }
         }
 
         if (curMission == 11)
         {
-            if (!mustUseGoldWeapon)
+            if (!usesRequiredWeapon)
             {
-                BowerSaid(StringConfMgr.Instance.GetLanguage(2072), "5", "圣男");
+                ShowDialogue(StringConfMgr.Instance.GetLanguage(2072), "5", "圣男");
                 return;
             }
         }
@@ -852,7 +852,7 @@ public class MainWin : WindowBase
     private GLoader icon;
     private GButton maskBtn;
     private GButton nextBtn;
-    private void BowerSaid(string arg, string role, string name)
+    private void ShowDialogue(string text, string role, string name)
     {
         // The dialogue is built once and reused. Each call only re-adds it and refreshes the name,
         // text and icon.
@@ -883,7 +883,7 @@ public class MainWin : WindowBase
         }
         GRoot.inst.AddChild(dialogue);
         txtName.text = name;
-        content.text = arg;
+        content.text = text;
         UiUtils.SetGLoaderUrl(icon, role, "GeneralWindow");
     }
     /// <summary>
