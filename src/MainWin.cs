@@ -94,7 +94,6 @@ public class MainWin : WindowBase
         horn.onClick.Add(OnClickCallHero);
 
         string scaleStr = GlobalConfMgr.Instance.GetModel(72).param;
-        heroScale = 1f;
         float scaleRes = 1f;
         // When parsing fails, TryParse writes 0 into scaleRes, so the 1f default does not survive
         // into heroScale.
@@ -446,22 +445,16 @@ public class MainWin : WindowBase
                 // The tween can finish after the window has closed and OnHide has recovered the
                 // loaders, so nothing below may run then.
                 if (!isShowing) return; //如果界面关闭，则直接返回
-                string animName = aniName;
-                HeroConf conf = heroConf;
-                GLoader3D heroItemSkeletonGraphic = hero;
-                SpineManager.Instance.PlayAnimation(heroItemSkeletonGraphic.spineAnimation, animName, conf.type);
+                SpineManager.Instance.PlayAnimation(hero.spineAnimation, aniName, heroConf.type);
 
-                int inId = id;
-                int inIndex = index;
-                roleStates[inIndex] = UIPackage.CreateObject("Main", "roleState").asButton;
+                roleStates[index] = UIPackage.CreateObject("Main", "roleState").asButton;
                 // The bubble offset is 1.7 times the skeleton height, and LoadRoleState then lifts
                 // it by 0.85 of that. For example, a height of 200 gives a size of 340 and places
                 // the bubble 289 above the hero's position.
-                float size = heroItemSkeletonGraphic.height * 1.7f;
-                LoadRoleState(heroItemSkeletonGraphic, size, conf, inIndex, heroes[inIndex]);
+                float size = hero.height * 1.7f;
+                LoadRoleState(hero, size, heroConf, index, heroes[index]);
 
-                var dp = new object[] { inId };
-                EventManager.Instance.DispatchEvent(EventName.OnHeroEnterMain, dp);
+                EventManager.Instance.DispatchEvent(EventName.OnHeroEnterMain, new object[] { id });
                 enterHeroCount++;
                 // The start button appears only after every hero in the lineup has arrived, and
                 // only from mission 3 on. Guide 16 can show it earlier.
@@ -927,10 +920,6 @@ public class MainWin : WindowBase
     private void OnHandBookBtnClick()
     {
         //兵器谱弹出图鉴类型窗口
-        if (booksId == null)
-        {
-            booksId = new List<int>();
-        }
         //只有有武器才会进入图鉴界面
         booksId = WeaponComponent.Instance.BookIDsExist();
         //没有兵器时弹出提示窗口
