@@ -68,9 +68,9 @@ namespace ZeroFramework
 
             // The child name must match the package exactly. The background keeps the full root
             // height so it also covers the inset strip.
-            GObject gObject = contentPane.GetChild("backgroud");
-            if (gObject != null) {
-                gObject.height = Singleton<WindowManager>.Instance.BackHight;
+            GObject background = contentPane.GetChild("backgroud");
+            if (background != null) {
+                background.height = Singleton<WindowManager>.Instance.BackHight;
             }
 
             CacheComponents(contentPane);
