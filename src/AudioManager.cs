@@ -28,8 +28,7 @@ public class AudioManager : SingletonMono<AudioManager>
         {
             // int.Parse throws if the saved value is not a number, which would stop the rest of
             // Start, including the music switch.
-            int effSwitchState = int.Parse(eff_switch);
-            gameSwitch = effSwitchState;
+            gameSwitch = int.Parse(eff_switch);
             if (gameSwitch == 1)
             {
                 // This path uses GRoot while EFVolumeChanged uses Stage, so both entry points must
