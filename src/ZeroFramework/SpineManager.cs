@@ -55,7 +55,7 @@ namespace ZeroFramework
         /// </summary>
         public GLoader3D LoadSpineLoader(string name,bool unLoad = false)
         {
-            SkeletonDataAsset spineAsset = null;
+            SkeletonDataAsset spineAsset;
             Queue<GLoader3D> loaders;
             if (cacheSpineClone.TryGetValue(name,out loaders)&& loaders.Count>0)
             {
@@ -74,28 +74,28 @@ namespace ZeroFramework
                 }
             }
             
-            var spine2 = new GLoader3D();
+            var newLoader = new GLoader3D();
             // RecoverSpine finds the pool by this name, so it must stay equal to the key.
-            spine2.name = name;
-            spine2.SetSize(1f, 1f);
-            var SkeletonData = spineAsset.GetSkeletonData(true);
+            newLoader.name = name;
+            newLoader.SetSize(1f, 1f);
+            var skeletonData = spineAsset.GetSkeletonData(true);
             // With the pivot at the bottom centre, the anchor below is set to the same point. For
             // example, a 200x300 skeleton gets size 200x300 and anchor (100, 300).
-            spine2.SetPivot(0.5f, 1, true, true);
+            newLoader.SetPivot(0.5f, 1, true, true);
 
             // Object.Instantiate gives this loader its own copy of the data asset.
-            spine2.SetSpine(GameObject.Instantiate(spineAsset),
-                (int)SkeletonData.Width,
-                (int)SkeletonData.Height,
-                new Vector2(SkeletonData.Width * 0.5f, SkeletonData.Height),
+            newLoader.SetSpine(GameObject.Instantiate(spineAsset),
+                (int)skeletonData.Width,
+                (int)skeletonData.Height,
+                new Vector2(skeletonData.Width * 0.5f, skeletonData.Height),
                 false);
 
-            spine2.autoSize = true; //出现铺满效果
-            spine2.touchable = false;
+            newLoader.autoSize = true; //出现铺满效果
+            newLoader.touchable = false;
             // Tracks are dropped when the object is disabled, so a pooled loader does not resume
             // its old animation.
-            spine2.spineAnimation.clearStateOnDisable = true;
-            return spine2;
+            newLoader.spineAnimation.clearStateOnDisable = true;
+            return newLoader;
         }
         /// <summary>
         /// 回收spine
@@ -122,7 +122,7 @@ namespace ZeroFramework
         /// Releases only the cached data asset. Pooled loaders of that name are kept.
         /// </summary>
         public void UnLoadSk(string name) {
-            SkeletonDataAsset spineAsset = null;
+            SkeletonDataAsset spineAsset;
             if (spineAssets.TryGetValue(name, out spineAsset))
             {
                 Resources.UnloadAsset(spineAsset);
@@ -137,7 +137,7 @@ namespace ZeroFramework
         /// </summary>
         public void UnLoadSpineDataAsset(string name)
         {
-            SkeletonDataAsset spineAsset = null;
+            SkeletonDataAsset spineAsset;
             if (spineAssets.TryGetValue(name, out spineAsset))
             {
                 if (spineAsset.atlasAssets[0] != null
@@ -309,15 +309,15 @@ namespace ZeroFramework
         public void ChangeWeapon(GLoader3D gLoader3D, WeaponInfo weaponInfo, HeroConf heroConf,string slotName="wuqi0")
         {
 
-            string  path= "";
-            if (heroCurWeapon.TryGetValue(heroConf.id,out path))
+            string  curWeaponId;
+            if (heroCurWeapon.TryGetValue(heroConf.id,out curWeaponId))
             {
-                if (path==weaponInfo.id)
+                if (curWeaponId==weaponInfo.id)
                 {
                     return;
                 }
                 else {
-                    DelateMaterial(path);
+                    DelateMaterial(curWeaponId);
                     // The record is updated before the image is loaded, so a later call with the
                     // same id returns early even when this call found no image.
                     heroCurWeapon[heroConf.id] = weaponInfo.id;
@@ -325,10 +325,10 @@ namespace ZeroFramework
                     // the weapon template's type.
                     if (heroConf.type == WeaponType.Bow)
                     {
-                        string bowRodPath = "";
-                        if (heroCurBowRod.TryGetValue(heroConf.id, out bowRodPath))
+                        string curBowRod;
+                        if (heroCurBowRod.TryGetValue(heroConf.id, out curBowRod))
                         {
-                            DelateMaterial(bowRodPath);
+                            DelateMaterial(curBowRod);
                             heroCurBowRod[heroConf.id] = weaponInfo.bowRod;
                         }
                         else
@@ -387,8 +387,6 @@ namespace ZeroFramework
             var data = gLoader3D.spineAnimation.SkeletonDataAsset.GetSkeletonData(true);
             SlotData slot = data.FindSlot(slotName);
 
-            var slotIndex = data.FindSlotIndex(slotName);
-
             //生成皮肤
             var skin = data.FindSkin(skinName);
             //原先的旧的皮肤
@@ -413,7 +411,7 @@ namespace ZeroFramework
             // values.
             attach.UpdateOffset();
             
-            Material material = null;
+            Material material;
             // One material per texture name, shared by every attachment using that image. It is
             // destroyed through DelateMaterial.
             if (!cacheMaterial.TryGetValue(texture.name, out material))
@@ -508,9 +506,8 @@ namespace ZeroFramework
             // paint replaces the first request.
             saveCur = save;
             displayObject = com.displayObject;
-            int size = 1024;
             // 1024 is the painting-mode requestor id. LeavePaintingMode must pass the same id.
-            displayObject.EnterPaintingMode(size, null);
+            displayObject.EnterPaintingMode(1024, null);
             displayObject.onPaint += GetTexture;
             saveBack = callBack;
         }
@@ -529,7 +526,7 @@ namespace ZeroFramework
             // ReadPixels reads from the active render texture, so the previous one is restored
             // afterwards.
             RenderTexture currentActiveRT = RenderTexture.active;
-            RenderTexture.active = (RenderTexture)output;
+            RenderTexture.active = output;
             outputTexture.ReadPixels(new Rect(0, 0, output.width, output.height), 0, 0, false);
             outputTexture.Apply();
 
