@@ -27,8 +27,7 @@ namespace ZeroFramework
             }
             else
             {
-                string dataStr = JsonMapper.ToJson(data);
-                PlayerPrefs.SetString(key, dataStr);
+                PlayerPrefs.SetString(key, JsonMapper.ToJson(data));
             }
             // Writes to disk on every call, not only at quit.
             PlayerPrefs.Save();

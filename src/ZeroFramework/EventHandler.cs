@@ -18,7 +18,7 @@ namespace ZeroFramework
 
         public void AddListener(EventName eventName, Action<object[]> action)
         {
-            List<Action<object[]>> evts=null;
+            List<Action<object[]>> evts;
             if (eventMap.TryGetValue(eventName,out evts))
             {
                 // Delegate equality means the same method on the same target. A second add of that
@@ -43,7 +43,7 @@ namespace ZeroFramework
 
         public void RemoveListener(EventName eventName, Action<object[]> action)
         {
-            List<Action<object[]>> evts = null;
+            List<Action<object[]>> evts;
             if (eventMap.TryGetValue(eventName, out evts))
             {
                 int index=evts.FindIndex(value => value == action);
@@ -67,11 +67,9 @@ namespace ZeroFramework
 
         public void Do(EventName eventName, params object[] data)
         {
-            List<Action<object[]>> evts = null;
+            List<Action<object[]>> evts;
             if (eventMap.TryGetValue(eventName, out evts))
             {
-                int count = evts.Count;
-
                 // Reads the live Count, so listeners added during dispatch are also called in this
                 // pass.
                 for (int i = 0; i < evts.Count; i++)

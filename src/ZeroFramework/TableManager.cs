@@ -36,10 +36,10 @@ namespace ZeroFramework
 
         public T GetModel(object key)
         {
-            int id;
-            if (mKeyModelDict.TryGetValue(key, out id))
+            int index;
+            if (mKeyModelDict.TryGetValue(key, out index))
             {
-                return mModelArray[id];
+                return mModelArray[index];
             }
             else
             {
@@ -86,11 +86,11 @@ namespace ZeroFramework
                 return null;
 
             int end = mModelArray.Length > e_ind ? e_ind : mModelArray.Length;
-            T[] tmp = new T[end - s_ind];
+            T[] models = new T[end - s_ind];
             for (int i = s_ind; i < end; i++){
-                tmp[i - s_ind] = mModelArray[i];
+                models[i - s_ind] = mModelArray[i];
             }
-            return tmp;
+            return models;
         }
     }
 }

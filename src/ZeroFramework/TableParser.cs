@@ -59,19 +59,19 @@ namespace ZeroFramework
                 return arr;
             }
             Type[] args = t.GetGenericArguments();
-            object obj = Activator.CreateInstance(t);
-            if (obj is IDictionary)
+            object collection = Activator.CreateInstance(t);
+            if (collection is IDictionary)
             {
                 // LitJson cannot map int keys itself: "0","1",… are converted here.
                 foreach (string key in v.Keys)
-                    ((IDictionary)obj)[Convert(new JsonData(key), args[0])] = Convert(v[key], args[1]);
+                    ((IDictionary)collection)[Convert(new JsonData(key), args[0])] = Convert(v[key], args[1]);
             }
             else
             {
                 for (int i = 0; i < v.Count; i++)
-                    ((IList)obj).Add(Convert(v[i], args[0]));
+                    ((IList)collection).Add(Convert(v[i], args[0]));
             }
-            return obj;
+            return collection;
         }
 
         static double Number(JsonData v)
