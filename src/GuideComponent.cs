@@ -51,12 +51,12 @@ public class GuideComponent : Singleton<GuideComponent>
           // isGuiding starts false and is set nowhere in this class, so IsExecuteGuide and
           // EndGuide return early until something else enables it.
           isGuiding = false;
-          int getdata_guiding;
+          int savedGuiding;
           // A missing or non-numeric "isguiding" value leaves guidingFromGM false; only the value
           // 1 sets it true.
-          if (int.TryParse(DataUtils.GetStringData("isguiding"), out getdata_guiding))
+          if (int.TryParse(DataUtils.GetStringData("isguiding"), out savedGuiding))
           {
-               guidingFromGM = getdata_guiding == 1 ? true : false;
+               guidingFromGM = savedGuiding == 1 ? true : false;
           }
           else
           {
@@ -257,7 +257,7 @@ public class GuideComponent : Singleton<GuideComponent>
 	    {
 		    mask.DrawRect(200, 70, 0, Color.white, Color.white);
 	    }
-	    if (guideid == 24)
+	    if (guideid == GuideSystemID.CheBinYinDaoId4Pos2)
 	    {
 		    mask.DrawRect(250, 80, 0, Color.white, Color.white);
 	    }
@@ -572,8 +572,7 @@ public class GuideComponent : Singleton<GuideComponent>
 	    {
 		    // 9999 passes lasts as long as the step, so the pointer keeps looping until EndGuide
 		    // disposes it.
-		    int time = 9999;
-		    PartAssembleMoveToPos(pointer, partPos, position, 1f, time);
+		    PartAssembleMoveToPos(pointer, partPos, position, 1f, 9999);
 	    }
 	    else if (guideid == 34)
 	    {
@@ -585,8 +584,7 @@ public class GuideComponent : Singleton<GuideComponent>
 	    }
 	    else if (guideid == 49)
 	    {
-		    int time = 9999;
-		    MoveToPos(pointer, hammerPos1, position, 1f, time);
+		    MoveToPos(pointer, hammerPos1, position, 1f, 9999);
 	    }
 	    else if (guideid == 64)
 	    {
@@ -594,8 +592,7 @@ public class GuideComponent : Singleton<GuideComponent>
 	    }
 	    else if (guideid == 65)
 	    {
-		    int time = 9999;
-		    MoveToPos(pointer, curPos, position, 1f, time);
+		    MoveToPos(pointer, curPos, position, 1f, 9999);
 	    }
 	    else
 	    {
