@@ -23,8 +23,8 @@ public class HeadComponent : BaseDataComponent
 	     window.contentPane.AddChildAt(head, index + 1);
 	     element = head.GetChild("img_Element").asLoader;
 	     hpBar = head.GetChild("bar_Hp").asProgress;
-	     var tBar = hpBar.GetChild("bar").asImage;
-	     var hp = ow.hp;
+	     var barImage = hpBar.GetChild("bar").asImage;
+	     var barMax = ow.hp;
 	     // Monsters get a red bar and their first element, or None when they have no element.
 	     // Heroes get a green bar and a weapon icon.
 	     if (owner.type == ActorType.Monster)
@@ -39,22 +39,22 @@ public class HeadComponent : BaseDataComponent
 			     UiUtils.SetAttribute(element, eles[0]);
 		     }
 		     
-		     tBar.texture = hpBar.GetChild("red").asImage.texture;
+		     barImage.texture = hpBar.GetChild("red").asImage.texture;
 	     }
 	     else if (owner.type == ActorType.Hero)
 	     {
 		     
-		     tBar.texture = hpBar.GetChild("green").asImage.texture;
+		     barImage.texture = hpBar.GetChild("green").asImage.texture;
 		     var hero = owner as HeroActor;
 		     var w = hero.GetCurWeaponInfo();
 		     // For a hero the bar maximum is the weapon's max durability, not ow.hp, while the
 		     // value shown is still ow.hp.
-		     hp = w.maxDurability;
+		     barMax = w.maxDurability;
 
 		     WeaponType type = hero.GetHeroType();
 		     UiUtils.SetGLoaderUrl(element, $"weapon_" + type.ToString(), "Fight");
 	     }
-	     hpBar.max = hp;
+	     hpBar.max = barMax;
 	     hpBar.min = 0;
 	     hpBar.value = ow.hp;
 	     //hpChnageHight 仅英雄会调用 怪物的hp位置固定 英雄身上武器耐久有可能改变

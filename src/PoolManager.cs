@@ -53,8 +53,8 @@ public class PoolManager : Singleton<PoolManager>
         {
             if (item.Key == key)
             {
-                foreach (var item2 in item.Value) {
-                    item2.Dispose();
+                foreach (var pooled in item.Value) {
+                    pooled.Dispose();
                 }
             }
         }
@@ -65,9 +65,9 @@ public class PoolManager : Singleton<PoolManager>
     {
         foreach (var item in this._pool)
         {
-            foreach (var item2 in item.Value)
+            foreach (var pooled in item.Value)
             {
-                item2.Dispose();
+                pooled.Dispose();
             }
         }
         this._pool.Clear();

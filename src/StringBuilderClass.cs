@@ -11,7 +11,7 @@ public static class StringBuilderClass
     /// One shared buffer for all callers. Each returned string is a copy, so later calls do not
     /// alter it.
     /// </summary>
-    static StringBuilder str = new StringBuilder();
+    static StringBuilder builder = new StringBuilder();
     // 分配存储一个StringBuilder对象
     public static string Append(string s, bool clear = false)
     {
@@ -19,17 +19,17 @@ public static class StringBuilderClass
         // Without clear, text accumulates across calls. For example, Append("a") then Append("b")
         // returns "ab".
         if (clear)
-            str.Clear();
+            builder.Clear();
 
-        str.Append(s);
-        return str.ToString();
+        builder.Append(s);
+        return builder.ToString();
     }
 
     public static string AppendFormat(string s,params object[] data)
     {
         // Always starts from an empty buffer.
-        str.Clear();
-        str.AppendFormat(s,data);
-        return str.ToString();
+        builder.Clear();
+        builder.AppendFormat(s,data);
+        return builder.ToString();
     }
 }
