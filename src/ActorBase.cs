@@ -54,7 +54,7 @@ public class ActorBase : Actor
 
 	public int TemplateId => templateId;
 
-	public virtual Vector2 Position => (Vector2)model.position;
+	public virtual Vector2 Position => model.position;
 
 	public virtual float Width => model.width * model.scaleX;
 
@@ -267,7 +267,7 @@ public class ActorBase : Actor
 	{
 		// Any nonzero limit blocks attacking, and no countdown runs while an attack is in
 		// progress.
-		if (!isAlive || !isLoaded || isPasued || LimitType != 0 || atking)
+		if (!isAlive || !isLoaded || isPasued || LimitType != LimitType.None || atking)
 		{
 			return;
 		}
@@ -403,7 +403,7 @@ public class ActorBase : Actor
 		case ActorType.Monster:
 		{
 			System.Random random = new System.Random();
-			if ((float)random.Next(2) == 0f)
+			if (random.Next(2) == 0)
 			{
 				SingletonMono<AudioManager>.Instance.PlayOneShot("sound_hurt");
 			}
