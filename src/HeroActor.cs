@@ -133,34 +133,34 @@ public class HeroActor : ActorBase
         {
             // Each case stores the GlobalType key of the config row, not a distance; the distance
             // is that row's param.
-            int atkDis = 0;
+            int atkDisKey = 0;
             switch (heroConf.type)
             {
                 case WeaponType.Bow:
-                    atkDis = (int)GlobalType.AtkDis_Bow;
+                    atkDisKey = (int)GlobalType.AtkDis_Bow;
                     break;
                 case WeaponType.Sword:
-                    atkDis = (int)GlobalType.AtkDis_Sword;
+                    atkDisKey = (int)GlobalType.AtkDis_Sword;
                     break;
                 case WeaponType.Shield:
-                    atkDis = (int)GlobalType.AtkDis_Shield;
+                    atkDisKey = (int)GlobalType.AtkDis_Shield;
                     break;
                 case WeaponType.Pike:
-                    atkDis = (int)GlobalType.AtkDis_Pike;
+                    atkDisKey = (int)GlobalType.AtkDis_Pike;
                     break;
                 case WeaponType.Hammer:
-                    atkDis = (int)GlobalType.AtkDis_Hammer;
+                    atkDisKey = (int)GlobalType.AtkDis_Hammer;
                     break;
                 case WeaponType.Axe:
-                    atkDis = (int)GlobalType.AtkDis_Axe;
+                    atkDisKey = (int)GlobalType.AtkDis_Axe;
                     break;
 
             }
 
-            string clamp = Singleton<GlobalConfMgr>.Instance.GetModel(atkDis).param;
+            string atkDisParam = Singleton<GlobalConfMgr>.Instance.GetModel(atkDisKey).param;
             int playAtkDis = 0;
             // If param does not parse, atkPos keeps whatever SetAtkPos gave.
-            if (int.TryParse(clamp, out playAtkDis))
+            if (int.TryParse(atkDisParam, out playAtkDis))
             {
                 atkPos.y = bornPos.y;
                 // Stops playAtkDis short of the target's left edge, e.g. target x=800, width 100,
@@ -200,12 +200,12 @@ public class HeroActor : ActorBase
     {
         Vector2 target = (Vector2)data;
         GObject bowRod = Singleton<PoolManager>.Instance.Get(GetBowRodName());
-        Vector3 bornPos = model.spineAnimation.skeleton.FindBone("wuqi03").GetWorldPosition(model.spineAnimation.transform);
+        Vector3 spawnPos = model.spineAnimation.skeleton.FindBone("wuqi03").GetWorldPosition(model.spineAnimation.transform);
         // Spine world space is y-up and the stage is y-down, so the y axis is flipped before
         // converting to GRoot local space.
-        bornPos = Stage.inst.WorldToLocal(bornPos, new Vector3(1f, -1f, 0));
-        bornPos = GRoot.inst.GlobalToLocal(bornPos);
-        BowRodBornPos = bornPos;
+        spawnPos = Stage.inst.WorldToLocal(spawnPos, new Vector3(1f, -1f, 0));
+        spawnPos = GRoot.inst.GlobalToLocal(spawnPos);
+        BowRodBornPos = spawnPos;
 
         if (bowRod == null)
         {
@@ -216,7 +216,7 @@ public class HeroActor : ActorBase
             image.texture = GetBowRod();
 
             bowRod = image;
-            bowRod.position = bornPos;
+            bowRod.position = spawnPos;
         }
         else
         {
@@ -225,13 +225,13 @@ public class HeroActor : ActorBase
       
         Vector2 bowBornPos = bowRod.position;
        
-        Vector2 tempPos = bowRod.position;
-        tempPos.y -= 10f;
+        Vector2 upPos = bowRod.position;
+        upPos.y -= 10f;
         // The arrow's landing point is pulled 240 units left of the target.
         target.x -= 240;
         // Angle from straight up to the flight line; Vector2.Angle is unsigned, so the value lies
         // in 0 to 180.
-        float angle = Vector2.Angle(tempPos-bowBornPos,target-bowBornPos);
+        float angle = Vector2.Angle(upPos-bowBornPos,target-bowBornPos);
         bowRod.rotation = angle;
         
         
