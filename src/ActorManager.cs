@@ -12,7 +12,7 @@ public class ActorManager : Singleton<ActorManager>
 
     private int roleId;
     private Dictionary<int, Actor> actors = new Dictionary<int, Actor>();
-    public Actor CreateActor(int tempId,ActorType type,object param = null)
+    public Actor CreateActor(int templateId,ActorType type,object param = null)
     {
         // Ids only go up, so the Add below cannot collide unless the manager is reset while actors
         // remain.
@@ -23,37 +23,37 @@ public class ActorManager : Singleton<ActorManager>
             case ActorType.Hero:
                 HeroActor heroActor = new HeroActor();
                 heroActor.Create(roleId, type, param);
-                heroActor.Init(tempId);
+                heroActor.Init(templateId);
                 actor = heroActor;
                 break;
             case ActorType.Monster:
                 MonsterActor monsterActor = new MonsterActor();
                 monsterActor.Create(roleId, type, param);
-                monsterActor.Init(tempId);
+                monsterActor.Init(templateId);
                 actor = monsterActor;
                 break;
             case ActorType.Player:
                 PlayerActor playerActor = new PlayerActor();
                 playerActor.Create(roleId, type, param);
-                playerActor.Init(tempId);
+                playerActor.Init(templateId);
                 actor = playerActor;
                 break;
             case ActorType.Box:
                 BoxActor boxActor = new BoxActor();
                 boxActor.Create(roleId, type, param);
-                boxActor.Init(tempId);
+                boxActor.Init(templateId);
                 actor = boxActor;
                 break;
             case ActorType.MainHero:
                 MainHeroActor mainHero = new MainHeroActor();
                 mainHero.Create(roleId, type, param);
-                mainHero.Init(tempId);
+                mainHero.Init(templateId);
                 actor = mainHero;
                 break;
             case ActorType.MainMonster:
                 MainMonsterActor mainMonster = new MainMonsterActor();
                 mainMonster.Create(roleId, type, param);
-                mainMonster.Init(tempId);
+                mainMonster.Init(templateId);
                 actor = mainMonster;
                 break;
         }
