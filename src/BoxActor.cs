@@ -125,15 +125,15 @@ public class BoxActor : ActorBase
             for (int k = 0; k < showItemNum; k++)
             {
                 itemConf = Singleton<ItemConfMgr>.Instance.GetModel(ii.id);
-                GLoader moneyLoader = new GLoader();
+                GLoader mineralLoader = new GLoader();
         
-                UiUtils.SetGLoaderUrl(moneyLoader, itemConf.icon);
+                UiUtils.SetGLoaderUrl(mineralLoader, itemConf.icon);
                 targetPos.x = UnityEngine.Random.Range(minX, maxX);
                 targetPos.y = UnityEngine.Random.Range(minY, maxY);
-                winPanel.AddChild(moneyLoader);
-                moneyLoader.position = objBox.position;
-                moneyLoader.rotation = UnityEngine.Random.Range(0, 360);
-                moneyLoader.MovePos(targetPos, 0.5f);
+                winPanel.AddChild(mineralLoader);
+                mineralLoader.position = objBox.position;
+                mineralLoader.rotation = UnityEngine.Random.Range(0, 360);
+                mineralLoader.MovePos(targetPos, 0.5f);
             }
         }
 
@@ -145,16 +145,16 @@ public class BoxActor : ActorBase
             // Parts get one half-scale icon per unit, with no grouping.
             for (int k = 0; k < ii.num; k++)
             {
-                GLoader moneyLoader = new GLoader();
-                moneyLoader.SetScale(0.5f, 0.5f);
+                GLoader partLoader = new GLoader();
+                partLoader.SetScale(0.5f, 0.5f);
             
-                UiUtils.SetGLoaderUrl(moneyLoader, itemConf.icon);
+                UiUtils.SetGLoaderUrl(partLoader, itemConf.icon);
                 targetPos.x = UnityEngine.Random.Range(minX, maxX);
                 targetPos.y = UnityEngine.Random.Range(minY, maxY);
-                winPanel.AddChild(moneyLoader);
-                moneyLoader.position = objBox.position;
-                moneyLoader.rotation = UnityEngine.Random.Range(0, 360);
-                moneyLoader.MovePos(targetPos, 0.5f);
+                winPanel.AddChild(partLoader);
+                partLoader.position = objBox.position;
+                partLoader.rotation = UnityEngine.Random.Range(0, 360);
+                partLoader.MovePos(targetPos, 0.5f);
             }
         }
 
