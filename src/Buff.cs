@@ -95,7 +95,6 @@ public class Buff
         }
         if (EffectCondition(target))    //判断是否生效
         {
-            int baseDamage = owner.baseAtk;
             if (owner.type == ActorType.Player)
             {
                 damage = FightHelper.GetCurMeanAtk();
@@ -139,11 +138,11 @@ public class Buff
                 SkillEffectType skillEffectType = (SkillEffectType)buffConf.effectID[0];
                 if (skillEffectType != SkillEffectType.None)
                 {
-                    int skillId = buffConf.effectID[1];
+                    int subId = buffConf.effectID[1];
                     switch (skillEffectType)
                     {
                         case SkillEffectType.Add:
-                            if (skillId == 1)  //1-护盾加强
+                            if (subId == 1)  //1-护盾加强
                             {
                                 owner.AddBaseNdurance(Mathf.FloorToInt((1+buffConf.secondsDamage*0.01f)*FightHelper.GetCurMeanAtk()));
                                 owner.effectComponent.PlayEffect("Skill_AddNud", 0);
@@ -151,7 +150,7 @@ public class Buff
                             OnEnd();
                             return;
                         case SkillEffectType.Dot:
-                            owner.DotType = (DotType)skillId;
+                            owner.DotType = (DotType)subId;
                             switch (owner.DotType)
                             {
                                 case DotType.Burn:
@@ -169,7 +168,7 @@ public class Buff
                             nextAttahTime = Time.time*1000 + 1000;
                             break;
                         case SkillEffectType.Limit:
-                            owner.LimitType = (LimitType)skillId;
+                            owner.LimitType = (LimitType)subId;
                             switch (owner.LimitType)
                             {
                                 case LimitType.Bind:
