@@ -16,14 +16,14 @@ public class EffectComponent : BaseDataComponent
     /// </summary>
     private Dictionary<int, float> particleTime;
     private int effectId;
-    Vector2 tempVec;
+    Vector2 effectPos;
     private StringBuilder effectPath;
     public override void Init(ActorBase ow, params object[] data)
     {
         base.Init(ow, data);
         effects = new Dictionary<int, GObject>();
         particleTime= new Dictionary<int, float>();
-        tempVec = Vector2.zero;
+        effectPos = Vector2.zero;
         effectId = 0;
         effectPath = new StringBuilder();
     }
@@ -72,7 +72,7 @@ public class EffectComponent : BaseDataComponent
             var index = parent.GetChildIndex(owner.model);
             parent.AddChildAt(effect, index + 1);
         }
-        tempVec.x = owner.Position.x;
+        effectPos.x = owner.Position.x;
         // -1 means no offset given: place the effect at half the owner's height, e.g. Position.y
         // 500 and Height 200 give 400. Otherwise posY is subtracted from Position.y.
         if (posY == -1)
@@ -83,8 +83,8 @@ public class EffectComponent : BaseDataComponent
         {
             posY = owner.Position.y - posY;
         }
-        tempVec.y = posY;
-        effect.position = tempVec;
+        effectPos.y = posY;
+        effect.position = effectPos;
 
     }
     /// <summary>
@@ -100,10 +100,10 @@ public class EffectComponent : BaseDataComponent
             effectPath.Clear();
             effectPath.Append("Effects/Prefabs/");
             effectPath.Append(name);
-            var obj = Resources.Load(effectPath.ToString());
-            if (obj != null)
+            var prefab = Resources.Load(effectPath.ToString());
+            if (prefab != null)
             {
-                var model = Object.Instantiate(obj) as GameObject;
+                var model = Object.Instantiate(prefab) as GameObject;
                 GLoader3D loader = new GLoader3D();
                 loader.SetSize(1, 1);
                 loader.SetWrapTarget(model, false);
@@ -169,14 +169,14 @@ public class EffectComponent : BaseDataComponent
         // timed and its id is not returned.
         if (skillid==200095)
         {
-            tempVec = posParent.GetChild("playerEffect").position;
+            effectPos = posParent.GetChild("playerEffect").position;
         }
         else
         {
-            tempVec = posParent.GetChild("monsterEffect").position;
+            effectPos = posParent.GetChild("monsterEffect").position;
         }
         posParent.AddChild(effect);
-        effect.position = tempVec;
+        effect.position = effectPos;
         SaveData(effectName, effect, false);
     }
 }
