@@ -130,17 +130,17 @@ public class FightHelper
     public static int  GetCurMeanAtk()
     {
         var list = Singleton<ActorManager>.Instance.GetTargetsByType(ActorType.Hero);
-        int maxAtk = 0;
+        int meanAtk = 0;
         if (list != null && list.Count > 0)
         {
             for (int i = 0; i < list.Count; i++)
             {
-                maxAtk += list[i].baseAtk;
+                meanAtk += list[i].baseAtk;
             }
             // Integer division rounds down, and no heroes gives 0.
-            maxAtk /= list.Count;
+            meanAtk /= list.Count;
         }
-        return  maxAtk;
+        return  meanAtk;
     }
     
 }
