@@ -34,26 +34,26 @@ public class MainHeroActor : HeroActor
         }
         else
         { 
-            int id1 = 30001;
+            int defaultWeaponId = 30001;
             switch (heroConf.type)
             {
                 case WeaponType.Axe:
-                    id1 = 30013;
+                    defaultWeaponId = 30013;
                     break;
                 case WeaponType.Bow:
-                    id1 = 30007;
+                    defaultWeaponId = 30007;
                     break;
                 case WeaponType.Hammer:
-                    id1 = 30019;
+                    defaultWeaponId = 30019;
                     break;
                 case WeaponType.Pike:
-                    id1 = 30025;
+                    defaultWeaponId = 30025;
                     break;
                 case WeaponType.Shield:
-                    id1 = 30031;
+                    defaultWeaponId = 30031;
                     break;
             }
-            weaponsConf = Singleton<WeaponsConfMgr>.Instance.GetModel(id1);
+            weaponsConf = Singleton<WeaponsConfMgr>.Instance.GetModel(defaultWeaponId);
             hp = 10; 
         }
       
