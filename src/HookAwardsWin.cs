@@ -24,17 +24,17 @@ public class HookAwardsWin : WindowBase
         btnMask.onClick.Add(OnMaskClick);
         listAwards.itemRenderer = UpdateAwardsList;
     }
-    List<ItemInfo> item;
+    List<ItemInfo> items;
     protected override void OnShown()
     {
         base.OnShown();
         // Without WinData the list from the last show is kept, but OnHide nulls it, so a reopen
-        // with no data throws on item.Count.
+        // with no data throws on items.Count.
         if (WinData != null)
         {
-            item = WinData[0] as List<ItemInfo>;
+            items = WinData[0] as List<ItemInfo>;
         }
-        listAwards.numItems = item.Count;
+        listAwards.numItems = items.Count;
     }
 
     void OnMaskClick()
@@ -46,15 +46,15 @@ public class HookAwardsWin : WindowBase
     {
         // Each row needs an ItemConf for its id; a missing config entry would fail on
         // itemConf.icon.
-        ItemInfo item_ = item[index];
-        ItemConf itemConf = Singleton<ItemConfMgr>.Instance.GetModel(item_.id);
+        ItemInfo item = items[index];
+        ItemConf itemConf = Singleton<ItemConfMgr>.Instance.GetModel(item.id);
         UiUtils.SetGLoaderUrl(obj.asCom.GetChild("img_dailyItemLoader").asLoader, itemConf.icon);
-        obj.asCom.GetChild("txt_itemnum").asTextField.text = item_.num.ToString();
+        obj.asCom.GetChild("txt_itemnum").asTextField.text = item.num.ToString();
     }
     protected override void OnHide()
     {
         // Dropped on hide so a later show never renders a stale reward list.
-        item = null;
+        items = null;
         base.OnHide();
     }
 }

@@ -24,10 +24,10 @@ public class HurryAwardsWin : WindowBase
         btnMask.onClick.Add(OnMaskClick);
         btnRecive.onClick.Add(OnMaskClick);
         // Starts empty so OnShown with null WinData renders zero rows instead of throwing.
-        item = new List<ItemInfo>();
+        items = new List<ItemInfo>();
         listAwards.itemRenderer = UpdateAwardsList;
     }
-    List<ItemInfo> item;
+    List<ItemInfo> items;
     protected override void OnShown()
     {
         base.OnShown();
@@ -35,14 +35,14 @@ public class HurryAwardsWin : WindowBase
         {
             // The caller's list is taken as is, so the Clear in OnHide also empties the list the
             // caller passed in.
-            item = WinData[0] as List<ItemInfo>;
+            items = WinData[0] as List<ItemInfo>;
         }
-        listAwards.numItems = item.Count;
+        listAwards.numItems = items.Count;
     }
     protected override void OnHide()
     {
         base.OnHide();
-        item.Clear();
+        items.Clear();
     }
     void OnMaskClick()
     {
@@ -55,9 +55,9 @@ public class HurryAwardsWin : WindowBase
     }
     void UpdateAwardsList(int index, GObject obj)
     {
-        ItemInfo item_ = item[index];
-        ItemConf itemConf = Singleton<ItemConfMgr>.Instance.GetModel(item_.id);
+        ItemInfo item = items[index];
+        ItemConf itemConf = Singleton<ItemConfMgr>.Instance.GetModel(item.id);
         UiUtils.SetGLoaderUrl(obj.asCom.GetChild("img_dailyItemLoader").asLoader, itemConf.icon);
-        obj.asCom.GetChild("txt_itemnum").asTextField.text = item_.num.ToString();
+        obj.asCom.GetChild("txt_itemnum").asTextField.text = item.num.ToString();
     }
 }
