@@ -18,7 +18,7 @@ public class FightWin : WindowBase
     private GLoader objBack1;
     private GLoader objBack2;
     private GLoader objBack3;
-    private Transition aniBackSnake;
+    private Transition aniBackShake;
     private ChapterConf chapterConf;
     private PlayerActor playerActor;
     private List<HeroActor> heroActors;
@@ -59,7 +59,7 @@ public class FightWin : WindowBase
         objBack1.height = WindowManager.Instance.BackHight;
         objBack2.height = WindowManager.Instance.BackHight;
         objBack3.height = WindowManager.Instance.BackHight;
-        aniBackSnake = contentPane.GetTransition("backSnake");
+        aniBackShake = contentPane.GetTransition("backSnake");
         pos = contentPane.GetChild("pos");
         maskPos = contentPane.GetChild("maskPos");
         mission = fightMissionData.GetChild("txt_Mission").asTextField;
@@ -214,9 +214,9 @@ public class FightWin : WindowBase
         listChariotSkills.numItems = carSkills.Count;
     }
 
-    public void PlayBackSnake()
+    public void PlayBackShake()
     {
-        aniBackSnake.Play();
+        aniBackShake.Play();
     }
 
     protected override void OnHide()
