@@ -23,9 +23,9 @@ public class HurryHookWin : WindowBase
     protected override void CacheComponents(FairyGUI.GComponent panel)
     {
         btnMask = contentPane.GetChild("btn_Mask").asButton;
-        var n26 = contentPane.GetChild("n26").asCom;
-        btnClose = n26.GetChild("btn_Close").asButton;
-        var title = n26.GetChild("btn_Title").asButton;
+        var frame = contentPane.GetChild("n26").asCom;
+        btnClose = frame.GetChild("btn_Close").asButton;
+        var title = frame.GetChild("btn_Title").asButton;
         title.title = "快速挂机";
         btnUse = contentPane.GetChild("btn_Use").asButton;
         txtResiduNum = contentPane.GetChild("txt_ResiduNum").asTextField;
