@@ -123,7 +123,7 @@ public partial class WeaponSmeltingWin
 				float spd = (float)data;
 				// The old speed is kept so nothing changes when the clamp leaves the value where
 				// it was.
-				var hasCall = curThermalSpeed;
+				var oldSpeed = curThermalSpeed;
 				curThermalSpeed += spd;
 				// Speed is held within 1..maxThermalSpeed. Reaching either end removes the timer.
 				if (curThermalSpeed > maxThermalSpeed)
@@ -137,26 +137,26 @@ public partial class WeaponSmeltingWin
 						Timers.inst.Remove(ChangeSpeed);
 				}
 
-				if (hasCall == curThermalSpeed) return;
+				if (oldSpeed == curThermalSpeed) return;
 				// Only the remaining angle is replayed at the new speed. Example: at 180 degrees
 				// with max 10 and speed 2, the new tween takes 2.5 s.
 				float dur = (float) (360 - thermalTweener.value.d) / 360 * maxThermalTime / curThermalSpeed;
-				float a = 0.5f;
-				if (hasCall < curThermalSpeed)
+				float fireScale;
+				if (oldSpeed < curThermalSpeed)
 				{
-						a = clipFire.scale.x + 0.1f;
-						a = a > 1 ? 1 : a;
+						fireScale = clipFire.scale.x + 0.1f;
+						fireScale = fireScale > 1 ? 1 : fireScale;
 				}
 				else
 				{
-						a = clipFire.scale.x - 0.1f;
-						a = a < 0.5 ? 0.5f : a;
+						fireScale = clipFire.scale.x - 0.1f;
+						fireScale = fireScale < 0.5 ? 0.5f : fireScale;
 				}
 
 				// Sparks show only when the fire scale, which stays within 0.5..1, is above 0.8.
-				objFireStar.visible = a > 0.8;
+				objFireStar.visible = fireScale > 0.8;
 
-				clipFire.SetScale(a, a);
+				clipFire.SetScale(fireScale, fireScale);
 				ChangeThermal(dur);
 		}
 
@@ -167,7 +167,7 @@ public partial class WeaponSmeltingWin
 				// bar3 grows from the start of the good arc to the current angle. It becomes
 				// visible once heat passes the good range.
 				bar3.fillAmount = ((float) rotate - bar3.rotation) / 360;
-				var tar = ThermalType.Less;
+				ThermalType tar;
 				if (value < goodThermalValue[0])
 				{
 						tar = ThermalType.Less;
