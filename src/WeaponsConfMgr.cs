@@ -53,10 +53,10 @@ public class WeaponsConfMgr : TableManager<WeaponsConf, WeaponsConfMgr>
      private static void SortTypePaperConfs(List<WeaponsConf> confs)
      {
         // Bubble sort by ascending id, repeated until a pass makes no swap.
-        bool isSorted = false;
+        bool swapped;
         do
         {
-            isSorted = false;
+            swapped = false;
             for (int i = 0; i < confs.Count - 1; i++)
             {
                 if (confs[i].id > confs[i + 1].id)
@@ -64,10 +64,10 @@ public class WeaponsConfMgr : TableManager<WeaponsConf, WeaponsConfMgr>
                     var tmp = confs[i + 1];
                     confs[i + 1] = confs[i];
                     confs[i] = tmp;
-                    isSorted = true;
+                    swapped = true;
                 }
             }
-        } while (isSorted);
+        } while (swapped);
         //设置开始蓝图
         if (confs.Count == 0)
             return;
@@ -83,9 +83,9 @@ public class WeaponsConfMgr : TableManager<WeaponsConf, WeaponsConfMgr>
                 return;
             if (confs[i].id == 30040) {
                 // Moved, not swapped, so the rows before it keep their id order.
-                var temp = confs[i];
+                var startConf = confs[i];
                 confs.RemoveAt(i);
-                confs.Insert(0, temp);
+                confs.Insert(0, startConf);
             }
         }
 
@@ -122,10 +122,10 @@ public class WeaponsConfMgr : TableManager<WeaponsConf, WeaponsConfMgr>
         var weaponConfs = Singleton<WeaponsConfMgr>.Instance.GetAllModel();
         for(int i = 0; i < weaponConfs.Length; i++)
         {
-            var curConfs =  weaponConfs[i];
-            if (curConfs.mould == WeaponMoldType.BluePrint && curConfs.type == type)
+            var conf =  weaponConfs[i];
+            if (conf.mould == WeaponMoldType.BluePrint && conf.type == type)
             {
-                list.Add(curConfs);
+                list.Add(conf);
             }
         }
         return list;
