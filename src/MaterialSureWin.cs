@@ -124,11 +124,11 @@ public class MaterialSureWin : WindowBase
         {
             // Bonus range is the material's base value scaled by two global factors, floored; with
             // factors 0.8 and 1.2 and base 10 the text reads "8-12".
-            float x = float.Parse(GlobalConfMgr.Instance.GetModel(27).param);
-            float y = float.Parse(GlobalConfMgr.Instance.GetModel(28).param);
+            float min = float.Parse(GlobalConfMgr.Instance.GetModel(27).param);
+            float max = float.Parse(GlobalConfMgr.Instance.GetModel(28).param);
 
-            txtAddAtk.text = Mathf.FloorToInt(x * cailiaoAdd[0]) + "-" + Mathf.FloorToInt(y * cailiaoAdd[0]);
-            txtAddNud.text = Mathf.FloorToInt(x * cailiaoAdd[1]) + "-" + Mathf.FloorToInt(y * cailiaoAdd[1]);
+            txtAddAtk.text = Mathf.FloorToInt(min * cailiaoAdd[0]) + "-" + Mathf.FloorToInt(max * cailiaoAdd[0]);
+            txtAddNud.text = Mathf.FloorToInt(min * cailiaoAdd[1]) + "-" + Mathf.FloorToInt(max * cailiaoAdd[1]);
         }
         else
         {
