@@ -414,30 +414,30 @@ public class BluePrintItem : ListCell
             if (!result) return;
             // Recomputed from the same table as the button handler so the granted amount matches
             // the offered amount.
-            int curCount = 1;
+            int addCount = 1;
             ItemConf itemConf = Singleton<ItemConfMgr>.Instance.GetModel(idBtn);
             if (itemConf.type == ItemType.Ores)
             {
                 switch (idBtn)
                 {
                     case 10005:
-                        curCount = int.Parse(Singleton<GlobalConfMgr>.Instance.GetModel((int)GlobalKey.WatchAddPartOfCrossbow1).param);
+                        addCount = int.Parse(Singleton<GlobalConfMgr>.Instance.GetModel((int)GlobalKey.WatchAddPartOfCrossbow1).param);
                         break;
                     case 10006:
-                        curCount = int.Parse(Singleton<GlobalConfMgr>.Instance.GetModel((int)GlobalKey.WatchAddPartOfCrossbow2).param);
+                        addCount = int.Parse(Singleton<GlobalConfMgr>.Instance.GetModel((int)GlobalKey.WatchAddPartOfCrossbow2).param);
                         break;
                     case 10007:
-                        curCount = int.Parse(Singleton<GlobalConfMgr>.Instance.GetModel((int)GlobalKey.WatchAddPartOfCrossbow3).param);
+                        addCount = int.Parse(Singleton<GlobalConfMgr>.Instance.GetModel((int)GlobalKey.WatchAddPartOfCrossbow3).param);
                         break;
                     case 10008:
-                        curCount = int.Parse(Singleton<GlobalConfMgr>.Instance.GetModel((int)GlobalKey.WatchAddPartOfCrossbow4).param);
+                        addCount = int.Parse(Singleton<GlobalConfMgr>.Instance.GetModel((int)GlobalKey.WatchAddPartOfCrossbow4).param);
                         break;
                     case 10009:
-                        curCount = int.Parse(Singleton<GlobalConfMgr>.Instance.GetModel((int)GlobalKey.WatchAddPartOfCrossbow5).param);
+                        addCount = int.Parse(Singleton<GlobalConfMgr>.Instance.GetModel((int)GlobalKey.WatchAddPartOfCrossbow5).param);
                         break;
                 }
             }
-            Singleton<ItemComponent>.Instance.AddItem(idBtn, curCount, true);
+            Singleton<ItemComponent>.Instance.AddItem(idBtn, addCount, true);
             Singleton<EventManager>.Instance.DispatchEvent(EventName.UpdateBluePintViewAfterAD, this.curConf.id);
         }
         public override void Dispose()
