@@ -79,7 +79,7 @@ public partial class WeaponSmeltingWin
 
 		private void ShowSureWin(int id, int num)
 		{
-				Action<bool, int, int> action = (value1, value2, value3) => OnUseBack(value1, value2, value3);
+				Action<bool, int, int> action = (result, itemId, itemNum) => OnUseBack(result, itemId, itemNum);
 				WindowManager.Instance.ShowWind(WinName.MaterialSureWin, id, num, action);
 		}
 
