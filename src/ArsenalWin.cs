@@ -46,7 +46,7 @@ public class ArsenalWin : WindowBase
     WeaponType curWeaponType;
     int curHeroIndex;
     int heroWeaponIndex;
-    WeaponsConf conf1;
+    WeaponsConf curConf;
     int heroid;
 
     List<WeaponInfo> curInfos = new List<WeaponInfo>();
@@ -344,8 +344,8 @@ public class ArsenalWin : WindowBase
             btnForge.onClick.Add(() => { UiUtils.Bubble(1140); });
         }
 
-        WeaponInfo curMsg = curInfos[curIndex];
-        conf1 = Singleton<WeaponsConfMgr>.Instance.GetModel(curMsg.templateId);
+        WeaponInfo curInfo = curInfos[curIndex];
+        curConf = Singleton<WeaponsConfMgr>.Instance.GetModel(curInfo.templateId);
 
         // Scale and rotation are reset before the switch, so a flip set for swords does not carry
         // over to other types.
@@ -380,8 +380,8 @@ public class ArsenalWin : WindowBase
         }
 
         // Only the first attribute is shown; Attributes needs at least one entry.
-        UiUtils.SetAttribute(element, conf1.Attributes[0]);
-        switch (conf1.Attributes[0])
+        UiUtils.SetAttribute(element, curConf.Attributes[0]);
+        switch (curConf.Attributes[0])
         {
             case ElementType.None:
                 txtelement.text = Singleton<StringConfMgr>.Instance.GetLanguage(1522, "无");
@@ -403,17 +403,17 @@ public class ArsenalWin : WindowBase
                 break;
         }
 
-        imgWeaponLoader.texture = new NTexture(Singleton<SpineManager>.Instance.GetPng(curMsg.id));
+        imgWeaponLoader.texture = new NTexture(Singleton<SpineManager>.Instance.GetPng(curInfo.id));
 
-        WeaponsConf conf = Singleton<WeaponsConfMgr>.Instance.GetModel(curMsg.templateId);
+        WeaponsConf conf = Singleton<WeaponsConfMgr>.Instance.GetModel(curInfo.templateId);
         txtWeaponName.text = conf.Name;
-        btnAtk.title = curMsg.atk.ToString();
-        btnNud.title = string.Format("{0}/{1}", curMsg.curDurability, curMsg.maxDurability);
+        btnAtk.title = curInfo.atk.ToString();
+        btnNud.title = string.Format("{0}/{1}", curInfo.curDurability, curInfo.maxDurability);
 
 
-        if (!string.IsNullOrEmpty(conf1.SpecialProperty))
+        if (!string.IsNullOrEmpty(curConf.SpecialProperty))
         {
-            txtProperty.text = conf1.SpecialProperty;
+            txtProperty.text = curConf.SpecialProperty;
         }
         else
         {
@@ -423,29 +423,29 @@ public class ArsenalWin : WindowBase
 
         // Button text: 1101 when equipped on this hero (button disabled), 1136 when equipped on
         // another hero, 1113 when unequipped.
-        int equipedIndex = 1113;
-        if (curMsg.index == curHeroIndex)
+        int equipedTextId = 1113;
+        if (curInfo.index == curHeroIndex)
         {
-            equipedIndex = 1101;
+            equipedTextId = 1101;
             btnEquiped.enabled = false;
         }
         else
         {
-            if (curMsg.index > -1)
-                equipedIndex = 1136;
+            if (curInfo.index > -1)
+                equipedTextId = 1136;
             btnEquiped.enabled = true;
         }
 
 
-        btnEquiped.title = Singleton<StringConfMgr>.Instance.GetLanguage(equipedIndex);
+        btnEquiped.title = Singleton<StringConfMgr>.Instance.GetLanguage(equipedTextId);
         // Repair is grayed by default. It is enabled only when repairNum is below conf.repair[0]
         // and durability is below its maximum; otherwise a click only shows a message: 2049 at
         // full durability, 2045 when the repair limit is used up.
         btnRepair.RemoveEventListeners();
         btnRepair.grayed = true;
-        if (curMsg.repairNum < conf.repair[0])
+        if (curInfo.repairNum < conf.repair[0])
         {
-            if (curMsg.curDurability < curMsg.maxDurability)
+            if (curInfo.curDurability < curInfo.maxDurability)
             {
                 btnRepair.grayed = false;
                 btnRepair.onClick.Add(OnBtnRepairClick);
