@@ -49,7 +49,7 @@ public class ItemDataWin : WindowBase
     {
         base.OnShown();
         int id = (int)WinData[0];
-        ItemConf conf = (ItemConf)Singleton<ItemConfMgr>.Instance.GetModel(id);
+        ItemConf conf = Singleton<ItemConfMgr>.Instance.GetModel(id);
         // Rotation is reset each show because a previous Paper item may have left it at 45
         // degrees.
         imgIcon.rotation = 0;
@@ -62,23 +62,21 @@ public class ItemDataWin : WindowBase
         {
             case ItemType.Paper:
                 ctr.selectedIndex = 0;
-                WeaponsConf weaponsConf = Singleton<WeaponsConfMgr>.Instance.GetModel(conf.name) as WeaponsConf;
+                WeaponsConf weaponsConf = Singleton<WeaponsConfMgr>.Instance.GetModel(conf.name);
                 UiUtils.SetGLoaderUrl(imgIcon, conf.icon, "WeaponDraw");
                 // Sword and weapon types 3 to 5 are drawn tilted, so the icon is rotated 45
                 // degrees.
-                if (weaponsConf.type == WeaponType.Sword || (int)weaponsConf.type >= 3 && (int)weaponsConf.type <= 5)
+                if (weaponsConf.type == WeaponType.Sword || weaponsConf.type >= WeaponType.Pike && weaponsConf.type <= WeaponType.Hammer)
                     imgIcon.rotation = 45.0f;
 
-                string htp, mhtp, mxtp, mntp;
-                Singleton<WeaponComponent>.Instance.GetBluePrintProDes(weaponsConf.id, out htp, out mhtp, out mxtp, out mntp);
-                string atkStr = htp + "~" + mhtp;
-                string rgeStr = mxtp + "~" + mntp;
-                txtAtk.text = atkStr;
-                txtNud.text = rgeStr;
+                string atkMin, atkMax, durMin, durMax;
+                Singleton<WeaponComponent>.Instance.GetBluePrintProDes(weaponsConf.id, out atkMin, out atkMax, out durMin, out durMax);
+                txtAtk.text = atkMin + "~" + atkMax;
+                txtNud.text = durMin + "~" + durMax;
                 string weaponDes = "";
                 if (weaponsConf.skill != 0)
                 {
-                    var skillConf = Singleton<SkillConfMgr>.Instance.GetModel(weaponsConf.skill) as SkillConf;
+                    var skillConf = Singleton<SkillConfMgr>.Instance.GetModel(weaponsConf.skill);
                     if (skillConf != null)
                     {
                         weaponDes = skillConf.Des;
@@ -97,13 +95,13 @@ public class ItemDataWin : WindowBase
                 int[] cailiaos = Singleton<GlobalConfMgr>.Instance.GetCailiaoAdd(id);
                 if (cailiaos!=null)
                 {
-                    float atkMin = float.Parse(Singleton<GlobalConfMgr>.Instance.GetModel(27).param);
-                    float atkMax = float.Parse(Singleton<GlobalConfMgr>.Instance.GetModel(28).param);
+                    float minFactor = float.Parse(Singleton<GlobalConfMgr>.Instance.GetModel(27).param);
+                    float maxFactor = float.Parse(Singleton<GlobalConfMgr>.Instance.GetModel(28).param);
                     // Both stats are the material bonus scaled by the min and max factors from
                     // global entries 27 and 28, floored; for example factors 0.5 and 1.5 with
                     // bonus 10 give "5-15".
-                    txtAtk.text = Mathf.FloorToInt(atkMin * cailiaos[0])+"-"+ Mathf.FloorToInt(atkMax * cailiaos[0]);
-                    txtNud.text = Mathf.FloorToInt(atkMin * cailiaos[1]) + "-" + Mathf.FloorToInt(atkMax * cailiaos[1]);
+                    txtAtk.text = Mathf.FloorToInt(minFactor * cailiaos[0])+"-"+ Mathf.FloorToInt(maxFactor * cailiaos[0]);
+                    txtNud.text = Mathf.FloorToInt(minFactor * cailiaos[1]) + "-" + Mathf.FloorToInt(maxFactor * cailiaos[1]);
                 }
                 else
                 {
@@ -111,7 +109,7 @@ public class ItemDataWin : WindowBase
                 }
                 break;
             case ItemType.Parts:
-                PartsConf partsConf = (PartsConf)Singleton<PartsConfMgr>.Instance.GetModel(conf.id);
+                PartsConf partsConf = Singleton<PartsConfMgr>.Instance.GetModel(conf.id);
                 UiUtils.SetGLoaderUrl(imgIcon, conf.icon, null);
                 txtAtk.text = partsConf.attr[0].ToString();
                 txtNud.text = partsConf.attr[1].ToString();
