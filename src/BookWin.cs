@@ -233,13 +233,11 @@ public class BookWin : WindowBase
         string min;
         string max;
         string minWear;
-        string maxMaxWear;
-        WeaponComponent.Instance.GetBluePrintProDes(curConf.id, out min, out max, out minWear, out maxMaxWear);
+        string maxWear;
+        WeaponComponent.Instance.GetBluePrintProDes(curConf.id, out min, out max, out minWear, out maxWear);
         // Shown as ranges, for example min 10 and max 15 give "10~15".
-        string attack = min + "~" + max;
-        string durability = minWear + "~" + maxMaxWear;
-        btnAtk.title = attack;
-        btnNud.title = durability;
+        btnAtk.title = min + "~" + max;
+        btnNud.title = minWear + "~" + maxWear;
         SkillConf skill = Singleton<SkillConfMgr>.Instance.GetModel(curConf.skill);
         if (skill != null)
         {
@@ -305,13 +303,13 @@ public class BookWin : WindowBase
     {
         GButton btn = obj.asButton;
         curConf = wConfs[index];
-        bool flag = wList.Contains(wConfs[index].id);
+        bool isOwned = wList.Contains(wConfs[index].id);
 
         btn.title = curConf.Name;
         Controller ctrl = btn.GetController("state");
         // Controller page 1 marks a blueprint that is not owned; page 0 shows its quality
         // background and picture.
-        if (!flag)
+        if (!isOwned)
         {
             ctrl.SetSelectedIndex(1);
         }
@@ -320,14 +318,14 @@ public class BookWin : WindowBase
             ctrl.SetSelectedIndex(0);
             GComponent item = obj.asCom.GetChild("item").asCom;
 
-            string bgS = "item_bg_";
-            string weaponD = "";
+            string bgName = "item_bg_";
+            string weaponDraw;
             GLoader quality = item.GetChildAt(0).asLoader;
             GLoader weapon = item.GetChildAt(1).asLoader;
             // Background name is the quality appended to "item_bg_", for example quality 3 gives
             // "item_bg_3".
-            bgS += curConf.quality.ToString();
-            weaponD = curConf.draw;
+            bgName += curConf.quality.ToString();
+            weaponDraw = curConf.draw;
             weapon.rotation = 0;
             weapon.SetScale(1, 1);
             switch (curConf.type)
@@ -346,8 +344,8 @@ public class BookWin : WindowBase
                 case WeaponType.Shield:
                     break;
             }
-            UiUtils.SetGLoaderUrl(quality, bgS);
-            UiUtils.SetGLoaderUrl(weapon, weaponD, "WeaponDraw");
+            UiUtils.SetGLoaderUrl(quality, bgName);
+            UiUtils.SetGLoaderUrl(weapon, weaponDraw, "WeaponDraw");
         }
     }
     void UpdateProperty(int index, GObject obj)
@@ -413,15 +411,15 @@ public class BookWin : WindowBase
     /// <param name="type"></param>
     List<int> TypeOfBookID(WeaponType type)
     {
-        List<int> temp = new List<int>();
+        List<int> ids = new List<int>();
         for (int i = 0; i < bList.Count; i++)
         {
             if (Singleton<WeaponsConfMgr>.Instance.GetModel(bList[i]).type == type)
             {
-                temp.Add(bList[i]);
+                ids.Add(bList[i]);
             }
         }
-        return temp;
+        return ids;
     }
 
     /// <summary>
@@ -429,22 +427,22 @@ public class BookWin : WindowBase
     /// </summary>
     List<WeaponsConf> SortConfs()
     {
-        List<WeaponsConf> temp = new List<WeaponsConf>();
+        List<WeaponsConf> sorted = new List<WeaponsConf>();
         for (int i = 0; i < wConfs.Count; i++)
         {
             if (wList.Contains(wConfs[i].id))
             {
-                temp.Add(wConfs[i]);
+                sorted.Add(wConfs[i]);
             }
         }
         for (int i = 0; i < wConfs.Count; i++)
         {
-            if (!temp.Contains(wConfs[i]))
+            if (!sorted.Contains(wConfs[i]))
             {
-                temp.Add(wConfs[i]);
+                sorted.Add(wConfs[i]);
             }
         }
-        return temp;
+        return sorted;
     }
 
     /// <summary>
