@@ -70,7 +70,7 @@ public class AwardBoxCell : ListCell
         boxId = boxData[1];
         boxNum = boxData[2];
         btnBox.title = boxIntegral.ToString();
-        boxConf = Singleton<DailyBoxConfMgr>.Instance.GetModel(boxId) as DailyBoxConf;
+        boxConf = Singleton<DailyBoxConfMgr>.Instance.GetModel(boxId);
         Dictionary<int,List<int>> boxItems = boxConf.boxRward;
 
         if (itemIds == null)
@@ -97,7 +97,7 @@ public class AwardBoxCell : ListCell
     /// </summary>
     void UpdateBox(params object[] datas)
     {
-        BoxBtnType state = BoxBtnType.NotReceive;
+        BoxBtnType state;
         integral = TaskComponent.Instance.Integral;
         btnFakeBox.visible = true;
         // Runs on every SetData and score change; the old handlers and shake go first, or one tap
@@ -241,7 +241,7 @@ public class AwardBoxCell : ListCell
     {
         GLoader awardImg = obj.asCom.GetChild("img_dailyItemLoader").asLoader;
         GTextField awardNum = obj.asCom.GetChild("txt_ItemNum").asTextField;
-        ItemConf itemConf = Singleton<ItemConfMgr>.Instance.GetModel(itemIds[index]) as ItemConf;
+        ItemConf itemConf = Singleton<ItemConfMgr>.Instance.GetModel(itemIds[index]);
         UiUtils.SetGLoaderUrl(awardImg, itemConf.icon, null);
         awardNum.text = itemAward[itemIds[index]].ToString();
     }

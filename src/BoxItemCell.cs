@@ -23,7 +23,7 @@ public class BoxItemCell : ListCell
     {
         itemId = (int)datas[0];
         itemNum = (int)datas[1];
-        ItemConf itemConf = Singleton<ItemConfMgr>.Instance.GetModel(itemId) as ItemConf;
+        ItemConf itemConf = Singleton<ItemConfMgr>.Instance.GetModel(itemId);
         UiUtils.SetGLoaderUrl(itemLoader, itemConf.icon, null);
         itemNumText.text = itemNum.ToString();
     }

@@ -54,14 +54,12 @@ public class DailyTaskCell : ListCell
         contentPane = (GComponent)datas[2];
         coinPos = (Vector3)datas[3];
 
-        int taskid = curTask.id;
-        taskConf = Singleton<DailyTaskConfMgr>.Instance.GetModel(taskid);
+        taskConf = Singleton<DailyTaskConfMgr>.Instance.GetModel(curTask.id);
         UiUtils.SetText(txt_TaskName, taskConf.taskExplain);
         curProgress.text = string.Format("{0}/{1}", curTask.curTime, taskConf.taskNum);
         // Both operands are cast to float so the ratio is not truncated by integer division; 3 of
         // 5 gives 0.6, shown as 60 on the bar.
-        float value = (float)curTask.curTime / (float)taskConf.taskNum;
-        bar_TaskSchedule.value =value* 100;
+        bar_TaskSchedule.value = (float)curTask.curTime / (float)taskConf.taskNum * 100;
 
 
         integralNum.text = taskConf.rewardNum.ToString();

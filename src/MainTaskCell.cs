@@ -66,14 +66,12 @@ public class MainTaskCell : ListCell
         contentPane = (GComponent)datas[5];
         reward.Clear();
         itemIds.Clear();
-        int taskid = curTask.id;
-        MainTaskConf mConfCommon = Singleton<MainTaskConfMgr>.Instance.GetModel(taskid);
+        MainTaskConf mConfCommon = Singleton<MainTaskConfMgr>.Instance.GetModel(curTask.id);
 
 
         txt_TaskName.text = mConfCommon.taskExplain;
         txt_Progress.text = string.Format("{0}/{1}", curTask.curTime, mConfCommon.taskNum);
-        float fValue = (float)curTask.curTime / mConfCommon.taskNum;
-        bar_MainSchedule.value = fValue * 100;
+        bar_MainSchedule.value = (float)curTask.curTime / mConfCommon.taskNum * 100;
 
 
         // Reward text is "id,count" pairs joined by ';', e.g. "10001,500;10002,20" gives 500 coins
@@ -86,8 +84,7 @@ public class MainTaskCell : ListCell
             List<int> itemInfos = new List<int>();
             for (int i = 0; i < item.Length; i++)
             {
-                int taskP = int.Parse(item[i]);
-                itemInfos.Add(taskP);
+                itemInfos.Add(int.Parse(item[i]));
             }
             itemIds.Add(itemInfos[0]);
             reward.Add(itemInfos[0], itemInfos[1]);

@@ -15,8 +15,7 @@ public class SensitiveConfMgr : TableManager<SensitiveConf,SensitiveConfMgr>
         List<string> sensitives = new List<string>();
         foreach(var sensitive in GetAllModel())
         {
-            string str = sensitive.sensitive;
-            sensitives.Add(str);
+            sensitives.Add(sensitive.sensitive);
         }
         return sensitives;
     }
