@@ -179,14 +179,14 @@ public class AwardBoxCell : ListCell
                     // it as received.
                     curBox.isOpened = true;
                     TaskComponent.Instance.OpenBox(curBox);
-                    int allDiamond = 0;
+                    int allAmount = 0;
                     foreach (var item in itemAward)
                     {
                         // Sums every reward amount, not only diamonds, into this count.
-                        allDiamond += item.Value;
+                        allAmount += item.Value;
                         ItemComponent.Instance.AddItem(item.Key, item.Value);
                     }
-                    U8SDKInterface.Instance.UMCollect("GetDiamondNum", "task", allDiamond.ToString());
+                    U8SDKInterface.Instance.UMCollect("GetDiamondNum", "task", allAmount.ToString());
 
                     UpdateBox();
                     if (dailyBoxObtainWin == null)

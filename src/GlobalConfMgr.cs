@@ -31,31 +31,31 @@ public class GlobalConfMgr : TableManager<GlobalConf, GlobalConfMgr>
     {
         // Items 10004 to 10009 map to rows 6 to 11, so 10007 reads row 9; any other item falls
         // back to row 6.
-        float itemIndex = 6;
+        int rowId = 6;
         switch (itemId)
         {
             case 10004:
-                itemIndex = 6;
+                rowId = 6;
                 break;
             case 10005:
-                itemIndex = 7;
+                rowId = 7;
                 break;
             case 10006:
-                itemIndex = 8;
+                rowId = 8;
                 break;
             case 10007:
-                itemIndex = 9;
+                rowId = 9;
                 break;
             case 10008:
-                itemIndex = 10;
+                rowId = 10;
                 break;
             case 10009:
-                itemIndex = 11;
+                rowId = 11;
                 break;
         }
         // float.Parse uses the current culture, so the param text must match its decimal
         // separator.
-        return float.Parse(GetModel((int)itemIndex).param);
+        return float.Parse(GetModel(rowId).param);
     }
     public float GetThermalHastenHold()
     {

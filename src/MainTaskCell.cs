@@ -66,28 +66,28 @@ public class MainTaskCell : ListCell
         contentPane = (GComponent)datas[5];
         reward.Clear();
         itemIds.Clear();
-        MainTaskConf mConfCommon = Singleton<MainTaskConfMgr>.Instance.GetModel(curTask.id);
+        MainTaskConf taskConf = Singleton<MainTaskConfMgr>.Instance.GetModel(curTask.id);
 
 
-        txt_TaskName.text = mConfCommon.taskExplain;
-        txt_Progress.text = string.Format("{0}/{1}", curTask.curTime, mConfCommon.taskNum);
-        bar_MainSchedule.value = (float)curTask.curTime / mConfCommon.taskNum * 100;
+        txt_TaskName.text = taskConf.taskExplain;
+        txt_Progress.text = string.Format("{0}/{1}", curTask.curTime, taskConf.taskNum);
+        bar_MainSchedule.value = (float)curTask.curTime / taskConf.taskNum * 100;
 
 
         // Reward text is "id,count" pairs joined by ';', e.g. "10001,500;10002,20" gives 500 coins
         // and 20 gems. Every field must parse as an int, and a repeated id makes Dictionary.Add
         // throw.
-        string[] itemss = mConfCommon.reward.Split(';');
-        foreach (var iteminfo in itemss)
+        string[] pairs = taskConf.reward.Split(';');
+        foreach (var pair in pairs)
         {
-            string[] item = iteminfo.Split(',');
-            List<int> itemInfos = new List<int>();
-            for (int i = 0; i < item.Length; i++)
+            string[] fields = pair.Split(',');
+            List<int> values = new List<int>();
+            for (int i = 0; i < fields.Length; i++)
             {
-                itemInfos.Add(int.Parse(item[i]));
+                values.Add(int.Parse(fields[i]));
             }
-            itemIds.Add(itemInfos[0]);
-            reward.Add(itemInfos[0], itemInfos[1]);
+            itemIds.Add(values[0]);
+            reward.Add(values[0], values[1]);
         }
 
 
