@@ -105,7 +105,7 @@ public class BluePrintItem : ListCell
             dic = new Dictionary<int, int>();
             // The result is stored as isUnLock; true selects controller page 0 and makes the cell
             // touchable.
-            isUnLock=Singleton<WeaponComponent>.Instance.IsLockWeaponById(curConf.id);
+            isUnLock=Singleton<WeaponComponent>.Instance.IsWeaponUnlocked(curConf.id);
             SetLock();
             UpdateNomal();
         }

@@ -3,7 +3,7 @@ using FairyGUI;
 using ZeroFramework;
 
 /// <summary>
-/// Car skill button with a cooldown bar; the unlock check is inverted, as isLock true means usable.
+/// Car skill button with a cooldown bar; isUnlocked true means usable.
 /// </summary>
 public class CarSkillCell : ListCell
 {
@@ -15,7 +15,7 @@ public class CarSkillCell : ListCell
     private PlayerActor actor;
     private float maxCd;
     private int curCd;
-    private bool isLock;
+    private bool isUnlocked;
     private int id;
     private GTweener cdTweener;
 
@@ -42,10 +42,10 @@ public class CarSkillCell : ListCell
         cdbar.max = maxCd;
         cdbar.min = 0;
         cdbar.value = 0;
-        isLock = PlayerDataComponent.Instance.isCarSkillLock(id);
+        isUnlocked = PlayerDataComponent.Instance.IsCarSkillUnlocked(id);
         // Unlocked skills show no bar and a larger empty label; locked skills are grayed and
         // masked.
-        if (isLock)
+        if (isUnlocked)
         {
             imgIcon.grayed = false;
             cdbar.visible = false;
@@ -66,7 +66,7 @@ public class CarSkillCell : ListCell
 
     void OnBtnUse()
     {
-        if (!isLock)
+        if (!isUnlocked)
         {
             // A non-empty string means a mission unlocks the skill; an empty one means it is
             // unlocked in some other way.

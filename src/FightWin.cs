@@ -186,7 +186,7 @@ public class FightWin : WindowBase
     }
 
     /// <summary>
-    /// Returns the icon position of the first skill for which isCarSkillLock is false, converted
+    /// Returns the icon position of the first skill for which IsCarSkillUnlocked is false, converted
     /// into contentPane space; returns (0,0) if none match.
     /// </summary>
     public Vector2 GetFirstLockedSkill()
@@ -194,7 +194,7 @@ public class FightWin : WindowBase
         Vector2 result = new Vector2();
         for (int i=0;i < carSkills.Count; i++)
         {
-            if(!Singleton<PlayerDataComponent>.Instance.isCarSkillLock(carSkills[i]))
+            if(!Singleton<PlayerDataComponent>.Instance.IsCarSkillUnlocked(carSkills[i]))
             {
                 GObject iconObj = listChariotSkills.GetChildAt(i).asCom.GetChild("img_Icon");
                 // Two steps: cell-local to list space, then list space to contentPane space.

@@ -30,7 +30,7 @@ public class PlayerDataComponent : Singleton<PlayerDataComponent>
     /// <summary>
     /// True when the skill is usable.
     /// </summary>
-    public bool isCarSkillLock(int skillId)
+    public bool IsCarSkillUnlocked(int skillId)
     {
         return skills.Contains(skillId);
     }

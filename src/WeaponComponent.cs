@@ -83,7 +83,7 @@ public class WeaponComponent : Singleton<WeaponComponent>
     /// <summary>
     /// True when the blueprint is unlocked.
     /// </summary>
-    public bool IsLockWeaponById(int weaponConfId)
+    public bool IsWeaponUnlocked(int weaponConfId)
     {
         return unlocks.Contains(weaponConfId);
     }

@@ -36,7 +36,7 @@ public partial class WeaponSmeltingWin
 		private float lastLalianY;
 
 		private GTweener lalianBackTweener;
-		private float lastIronSpeed;
+		private float peakIronSpeed;
 		private float maxIronSpeed;
 		private float curLuziAniTimePoint;
 		private float goodSpeedValue;
@@ -80,7 +80,7 @@ public partial class WeaponSmeltingWin
 		private void StartPutIron()
 		{
 				// Pour state is reset here because a drag start is the only entry into step 3.
-				lastIronSpeed = 0;
+				peakIronSpeed = 0;
 				surIron = 1;
 				ironOutFrame = 0;
 				OnHeatingEnd();
@@ -165,7 +165,7 @@ public partial class WeaponSmeltingWin
 						float scaleY = 1 + speed;
 						// scaleY is capped at maxIronSpeed. The peak is kept for scoring.
 						scaleY = scaleY > maxIronSpeed ? maxIronSpeed : scaleY;
-						lastIronSpeed = scaleY > lastIronSpeed ? scaleY : lastIronSpeed;
+						peakIronSpeed = scaleY > peakIronSpeed ? scaleY : peakIronSpeed;
 						surIron -= 0.02f * scaleY;
 
 						// Pouring ends when all iron is gone. Only this path calls OnDumComplate.
@@ -247,20 +247,20 @@ public partial class WeaponSmeltingWin
 				// A peak at or under the good speed, or 6 splash ticks or fewer, counts as good.
 				// Otherwise the score is 1 - (peak - good) / peak. Example: good 1.2 and peak 1.5
 				// give 0.8.
-				if (lastIronSpeed <= goodSpeedValue || ironOutFrame <= 6)
+				if (peakIronSpeed <= goodSpeedValue || ironOutFrame <= 6)
 				{
 						createInfo.ironSpeedType = IronSpeedType.Good;
 						createInfo.step1 += 1;
 				}
-				else if (lastIronSpeed > goodSpeedValue && lastIronSpeed < badSpeedValue)
+				else if (peakIronSpeed > goodSpeedValue && peakIronSpeed < badSpeedValue)
 				{
 						createInfo.ironSpeedType = IronSpeedType.Bad;
-						createInfo.step1 += 1 - ((lastIronSpeed - goodSpeedValue) / lastIronSpeed);
+						createInfo.step1 += 1 - ((peakIronSpeed - goodSpeedValue) / peakIronSpeed);
 				}
 				else
 				{
 						createInfo.ironSpeedType = IronSpeedType.Worst;
-						createInfo.step1 += 1 - ((lastIronSpeed - goodSpeedValue) / lastIronSpeed);
+						createInfo.step1 += 1 - ((peakIronSpeed - goodSpeedValue) / peakIronSpeed);
 				}
 
 				// Heat and pour scores are averaged, so step1 ends in 0..1.

@@ -117,8 +117,8 @@ public class BattleTests
             screen = TestGame.Play("tap BattleEndWin/comUnlock/btn_Mask\nwait 3\nscreen");
             Assert.Contains("window MainWin", screen);
             Assert.DoesNotContain("window BattleEndWin", screen);
-            Assert.True(WeaponComponent.Instance.IsLockWeaponById(30052));
-            Assert.True(PlayerDataComponent.Instance.isCarSkillLock(200091));
+            Assert.True(WeaponComponent.Instance.IsWeaponUnlocked(30052));
+            Assert.True(PlayerDataComponent.Instance.IsCarSkillUnlocked(200091));
             screen = TestGame.Play("tap MainWin/horn\nwait 8\ntap MainWin/btn_Start\nwait 0.5\nscreen");
             Assert.Contains("txt_Mission GTextField text=\"1-4\"", screen);
             Assert.DoesNotContain("MissionBox", screen);
@@ -382,7 +382,7 @@ public class BattleTests
             Assert.Equal(2, missions.ChapterID);
             Assert.Equal("2-1", missions.CurMissionName());
             Assert.Equal(90007, DataUtils.GetIntData("missionId"));
-            Assert.True(WeaponComponent.Instance.IsLockWeaponById(30070));
+            Assert.True(WeaponComponent.Instance.IsWeaponUnlocked(30070));
             missions.OnMissionComplate();
             missions.OnMissionComplate();
             Assert.Equal(90008, missions.GetCurMissionId());

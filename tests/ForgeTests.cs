@@ -333,7 +333,7 @@ public class ForgeTests
             {
                 StartForge(30001, 0);
                 Assert.Contains("window WeaponAssembleWin", TestGame.Play("wait 6.1\n" + pours[i] + "\nscreen"));
-                float peak = (float)typeof(WeaponSmeltingWin).GetField("lastIronSpeed", BindingFlags.NonPublic | BindingFlags.Instance)
+                float peak = (float)typeof(WeaponSmeltingWin).GetField("peakIronSpeed", BindingFlags.NonPublic | BindingFlags.Instance)
                     .GetValue(WindowManager.Instance.GetWindow("WeaponSmeltingWin"));
                 Assert.Equal(types[i], CreateInfo().ironSpeedType);
                 Assert.Equal(i == 0 ? 1f : (2 - (peak - 1.6f) / peak) / 2, CreateInfo().step1, 0.0001f);

@@ -19,8 +19,6 @@ namespace Spine
             return slot;
         }
 
-        public int FindSlotIndex(string slotName) => FindSlot(slotName).Index;
-
         public Skin FindSkin(string skinName)
         {
             if (!skins.TryGetValue(skinName, out Skin skin)) skins.Add(skinName, skin = new Skin());
