@@ -47,7 +47,6 @@ public class GuideComponent : Singleton<GuideComponent>
           // The saved step resumes the tutorial; a stored 0 is treated as step 1.
           guideid = DataUtils.GetIntData("guideid", 0);
           guideid = guideid == 0 ? 1 : guideid;
-          var global = Singleton<GlobalConfMgr>.Instance.GetModel(41);
           // isGuiding starts false and is set nowhere in this class, so IsExecuteGuide and
           // EndGuide return early until something else enables it.
           isGuiding = false;
@@ -385,7 +384,6 @@ public class GuideComponent : Singleton<GuideComponent>
 		    {
 			    return;
 		    }
-		    var win = Singleton<ZeroFramework.WindowManager>.Instance.GetWindow("WeaponAssembleWin");
 		    // Bow steps use curbowPos, set by GetBowPosition, rather than asking the window for a
 		    // drop point.
 		    partPos = curbowPos;

@@ -111,8 +111,6 @@ public class MainTaskCell : ListCell
         type = BtnType.Done;
         Singleton<TaskComponent>.Instance.DrawCurMainTask(curTask);
 
-        int itemNum = 0;
-
         foreach (var item in reward)
         {
 
@@ -121,7 +119,6 @@ public class MainTaskCell : ListCell
             if (item.Key != coinId && item.Key != diaId)
             {
                 Singleton<ItemComponent>.Instance.AddItem(item.Key, item.Value, true);
-                itemNum += item.Value;
             }
         }
 
@@ -168,7 +165,6 @@ public class MainTaskCell : ListCell
                          {
                              U8SDKInterface.Instance.UMCollect("GetGoldNum", "task", item.Value.ToString());
                              Singleton<PlayerDataComponent>.Instance.OnCoinChange(item.Value);
-                             itemNum += item.Value;
                              GTweener gTweenerScale = TweenScale(Vector2.zero, 0.5f);
                              gTweenerScale.OnComplete(() =>
                              {
@@ -206,7 +202,6 @@ public class MainTaskCell : ListCell
                         if (index == num - 1)
                         {
                             Singleton<PlayerDataComponent>.Instance.OnDiamondChange(item.Value);
-                            itemNum += item.Value;
                             GTweener gTweenerScale = TweenScale(Vector2.zero, 0.5f);
                             gTweenerScale.OnComplete(() =>
                             {
