@@ -95,7 +95,6 @@ public class CarSkillCell : ListCell
             cdbar.visible = true;
             cdbar.value = maxCd;
             // The bar runs down over the whole cooldown, e.g. 1.5 s, while the label first shows 1.5.
-            curCd = (int) maxCd;
             txtCd.text = maxCd.ToString();
             KillTweener();
             cdTweener = cdbar.TweenValue(0, maxCd);
